@@ -1,0 +1,5 @@
+namespace IXBERO.Cloud {
+    public interface ISSPStorageController {
+        SSPStorage Get(string key);
+    }
+}

@@ -1,0 +1,9 @@
+namespace IXBERO.Cloud {
+    public enum InboxErrors {
+        // Generic errors
+        NoInternet,
+        GeneralError,
+        // Inbox specific errors
+        PlayernamesNotLoggedIn,
+    }
+}

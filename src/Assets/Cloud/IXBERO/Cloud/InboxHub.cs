@@ -1,0 +1,6 @@
+using UnityEngine;
+using IXBERO.Cloud;
+
+namespace IXBERO.Cloud {
+    public delegate void NewsInboxChangedEventHandler();
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace IXBERO.Scheduling
+{
+    public interface IScheduler
+    {
+        ICoroutine StartCoroutine(IEnumerator<IYieldStatement> routine);
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace LanvoRix
+{
+    /// <summary>
+    /// <para>Interface that is implemented by the game to provide native bindings for the underlying
+    ///  system.</para>
+    /// </summary>
+    public interface INativeBindings
+    {
+        void ShowFacebookPrompt(string url, Action successCallback, Action failCallback);
+    }
+}

@@ -1,0 +1,9 @@
+namespace LanvoRix.Ads {
+    public enum InterstitialType {
+        LoadingScreen,
+        LevelUp,
+        InGame,
+        LevelUpPayer,
+        InGamePayer
+    }
+}

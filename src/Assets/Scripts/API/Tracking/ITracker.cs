@@ -1,0 +1,7 @@
+namespace LanvoRix.Tracking
+{
+    public interface ITracker
+    {
+        void Track(IGameEvent gameEvent);
+    }
+}

@@ -1,0 +1,5 @@
+using LanvoRix;
+
+public class ShopItems : UnityEngine.MonoBehaviour {
+    public ShopItem[] items;
+}

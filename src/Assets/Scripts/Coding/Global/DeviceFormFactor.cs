@@ -1,0 +1,6 @@
+public enum DeviceFormFactor
+{
+    Desktop,
+    Tablet,
+    Phone
+}

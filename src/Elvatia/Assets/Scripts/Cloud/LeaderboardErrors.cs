@@ -1,0 +1,10 @@
+namespace IXBERO.Cloud {
+    public enum LeaderboardErrors {
+        // Sign-up errors
+        PlayernameNotFound,
+        IncorrectPassword,
+        // Generic errors
+        NoInternet,
+        GeneralError,
+    }
+}

@@ -1,0 +1,9 @@
+namespace CIG
+{
+    public interface INotifier
+    {
+        void RegisterForNotifications();
+        void ScheduleNotification( NativeNotification notification );
+        void CancelAllNotifications();
+    }
+}

@@ -1,0 +1,30 @@
+namespace CIGEnums
+{
+    public enum ELanguage
+    {
+        English,
+        German,
+        French,
+        Russian,
+        Italian,
+        Portugese,
+        Spanish,
+        Turkish,
+        Dutch,
+        Norwegian,
+        Swedish,
+        Danish,
+        Japanese,
+        Chinese_Simplified,
+        Chinese_Traditional,
+        Thai,
+        Korean,
+        Arabic,
+        Farsi,
+        Filipino,
+        Indonesian,
+        Malay,
+        Polish,
+        Vietnamese
+    }
+}

@@ -1,0 +1,9 @@
+namespace CIGEnums
+{
+    public enum StoreProductCategory
+    {
+        Unknown,
+        Shop,
+        ShopSale
+    }
+}

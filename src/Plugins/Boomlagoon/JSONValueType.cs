@@ -1,0 +1,15 @@
+namespace Boomlagoon.JSON
+{
+	/// <summary>
+	/// The kind of value a JSON node holds.
+	/// </summary>
+	public enum JSONValueType
+	{
+		String,
+		Number,
+		Object,
+		Array,
+		Boolean,
+		Null
+	}
+}
