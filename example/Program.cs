@@ -1,0 +1,49 @@
+// The start: does the host's part, as the Unity player would, and no more. It builds the objects that the
+// game's scenes hold, in code, then steps the frame loop for the frames or seconds given on the command line
+// (--frames N or --seconds S; two seconds by default), the game's Debug output going to the console.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+namespace Example
+{
+    public static class Program
+    {
+        public const float FrameTime = 1f / 30f;
+
+        public static int Main(string[] args)
+        {
+            int frames = Mathf.RoundToInt(2f / FrameTime);
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                float value = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
+                if (args[i] == "--frames")
+                {
+                    frames = (int)value;
+                }
+                else if (args[i] == "--seconds")
+                {
+                    frames = Mathf.CeilToInt(value / FrameTime);
+                }
+                else
+                {
+                    Console.Error.WriteLine("usage: example [--frames N | --seconds S]");
+                    return 2;
+                }
+            }
+
+            BuildScene();
+            for (int frame = 0; frame < frames; frame++)
+            {
+                EngineLoop.Step(FrameTime);
+            }
+            Debug.Log(string.Format(CultureInfo.InvariantCulture, "Ran {0} frames, {1:F1} s of game time.", Time.frameCount, Time.time));
+            return 0;
+        }
+
+        /// <summary>Builds the objects that the game's scenes hold.</summary>
+        public static void BuildScene()
+        {
+        }
+    }
+}
