@@ -1,8 +1,11 @@
 // The start: does the host's part, as the Unity player would, and no more. It builds the objects that the
 // game's scenes hold, in code, then steps the frame loop for the frames or seconds given on the command line
-// (--frames N or --seconds S; two seconds by default), the game's Debug output going to the console.
+// (--frames N or --seconds S; two seconds by default), the game's Debug output going to the console, and
+// tells the scripts that the application quits, as the player does.
 using System;
 using System.Globalization;
+using IXBERO.Core;
+using IXBERO.Scheduling;
 using UnityEngine;
 
 namespace Example
@@ -37,6 +40,7 @@ namespace Example
             {
                 EngineLoop.Step(FrameTime);
             }
+            EngineLoop.Broadcast("OnApplicationQuit", null);
             Debug.Log(string.Format(CultureInfo.InvariantCulture, "Ran {0} frames, {1:F1} s of game time.", Time.frameCount, Time.time));
             return 0;
         }
@@ -44,6 +48,8 @@ namespace Example
         /// <summary>Builds the objects that the game's scenes hold.</summary>
         public static void BuildScene()
         {
+            new GameObject("Scheduler").AddComponent<Scheduler>();
+            new GameObject("TimerManager").AddComponent<TimerManager>();
         }
     }
 }

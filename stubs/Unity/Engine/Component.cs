@@ -38,6 +38,11 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
+        public Component[] GetComponents(Type type)
+        {
+            return owner.GetComponents(type);
+        }
+
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();

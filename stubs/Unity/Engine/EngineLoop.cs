@@ -47,19 +47,15 @@ namespace UnityEngine
                 }
             }
 
-            List<MonoBehaviour> pending;
-            while ((pending = Running().Where(b => !b.started).ToList()).Count > 0)
+            foreach (MonoBehaviour behaviour in Running().Where(b => !b.started).ToList())
             {
-                foreach (MonoBehaviour behaviour in pending)
+                if (behaviour.enabledCalled && !behaviour.started)
                 {
-                    if (behaviour.enabledCalled && !behaviour.started)
+                    behaviour.started = true;
+                    IEnumerator routine = Call(behaviour, "Start") as IEnumerator;
+                    if (routine != null)
                     {
-                        behaviour.started = true;
-                        IEnumerator routine = Call(behaviour, "Start") as IEnumerator;
-                        if (routine != null)
-                        {
-                            StartCoroutine(behaviour, routine);
-                        }
+                        StartCoroutine(behaviour, routine);
                     }
                 }
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityExtensions;
 using IXBERO.Storage;
 using UnityEngine;
 using IXBERO.Core;
