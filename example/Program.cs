@@ -1,4 +1,5 @@
-// The start: does the host's part, as the Unity player would, and no more. It builds the objects that the
+// The start: does the host's part, as the Unity player would, and no more. It starts the stand-in game server
+// (unless WWW_REDIRECT already names one) and points the WWW stand-in at it, builds the objects that the
 // game's scenes hold, in code, then steps the frame loop for the frames or seconds given on the command line
 // (--frames N or --seconds S; two seconds by default), the game's Debug output going to the console, and
 // tells the scripts that the application quits, as the player does.
@@ -35,6 +36,10 @@ namespace Example
                 }
             }
 
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("WWW_REDIRECT")))
+            {
+                Environment.SetEnvironmentVariable("WWW_REDIRECT", GameServer.Server.Start(0).Url);
+            }
             BuildScene();
             for (int frame = 0; frame < frames; frame++)
             {
@@ -50,6 +55,7 @@ namespace Example
         {
             new GameObject("Scheduler").AddComponent<Scheduler>();
             new GameObject("TimerManager").AddComponent<TimerManager>();
+            new GameObject("QuanoTroServices").AddComponent<CIGQuanoTroServices>();
         }
     }
 }

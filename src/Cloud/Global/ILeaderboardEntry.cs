@@ -1,4 +1,4 @@
-using Boomlagoon.JSON;
+using IXBERO.Cloud.Boomlagoon.JSON;
 
 namespace IXBERO.Cloud
 {

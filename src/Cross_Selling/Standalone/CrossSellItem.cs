@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Boomlagoon.JSON;
+using IXBERO.Cloud.Boomlagoon.JSON;
 using IXBERO.Storage;
 using IXBERO.Storage.Web;
 using UnityEngine;

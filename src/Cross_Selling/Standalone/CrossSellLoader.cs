@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using IXBERO.Scheduling;
 using UnityEngine;
-using Boomlagoon.JSON;
+using IXBERO.Cloud.Boomlagoon.JSON;
 using IXBERO.Storage;
 using IXBERO.Storage.Web;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Boomlagoon.JSON;
+using IXBERO.Cloud.Boomlagoon.JSON;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -114,7 +114,7 @@ namespace IXBERO.Cloud {
 				LeaderboardEntry.TertiaryScore = tertiaryScore;
 				LeaderboardEntry.QuaternaryScore = quaternaryScore;
 			} else {
-				LeaderboardEntry = new LeaderboardEntry (sagid, username, primaryScore, secondaryScore, tertiaryScore, quaternaryScore);
+				LeaderboardEntry = new LeaderboardEntry (sagid, username, primaryScore, secondaryScore, tertiaryScore, quaternaryScore, 0, false);
 				_records.Add(LeaderboardEntry);
 			}
 			

@@ -169,7 +169,7 @@ namespace IXBERO.Cloud
 					return (DateTime) storage[VotesResetAtKey];
 				return DateTime.UtcNow;
 			}
-			private set { storage[LeaderboardPageKey] = value; }
+			private set { storage[VotesResetAtKey] = value; }
 		}
 
 		[Obsolete("Currently not used.")]
@@ -181,7 +181,7 @@ namespace IXBERO.Cloud
 					return (int) storage[VotesLeftKey];
 				return -1;
 			}
-			private set { storage[LeaderboardPageKey] = value; }
+			private set { storage[VotesLeftKey] = value; }
 		}
 
 		public bool InCountryTop

@@ -1,0 +1,9 @@
+namespace IXBERO.Cloud
+{
+	/// <summary>
+	/// A request to the web.
+	/// </summary>
+	public interface IWebRequest
+	{
+	}
+}
