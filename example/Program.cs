@@ -7,6 +7,7 @@ using System;
 using System.Globalization;
 using IXBERO.Core;
 using IXBERO.Scheduling;
+using LanvoRix;
 using UnityEngine;
 
 namespace Example
@@ -56,6 +57,26 @@ namespace Example
             new GameObject("Scheduler").AddComponent<Scheduler>();
             new GameObject("TimerManager").AddComponent<TimerManager>();
             new GameObject("QuanoTroServices").AddComponent<CIGQuanoTroServices>();
+            BuildIsland();
+        }
+
+        /// <summary>The island: its camera, a 40 x 40 grid with its overlay, and the input that pans, zooms and taps it.</summary>
+        static void BuildIsland()
+        {
+            Camera camera = new GameObject("IslandCamera").AddComponent<Camera>();
+            camera.transform.position = new Vector3(0f, -20f, -100f);
+
+            GameObject islandObject = new GameObject("Island");
+            islandObject.SetActive(false);
+            CityIsland island = islandObject.AddComponent<CityIsland>();
+            island.islandCamera = camera;
+            island.islandWorldBounds = new Bounds(new Vector3(0f, -20f, 0f), new Vector3(84f, 44f, 0f));
+            GameObject gridObject = new GameObject("Grid");
+            gridObject.transform.SetParent(islandObject.transform);
+            island.grid = gridObject.AddComponent<Grid>();
+            gridObject.AddComponent<GridOverlay>();
+            islandObject.AddComponent<IslandInput>();
+            islandObject.SetActive(true);
         }
     }
 }

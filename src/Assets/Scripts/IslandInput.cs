@@ -444,7 +444,7 @@ namespace LanvoRix {
 
 			// mark fingers that disappeared as ended
 			for (int i = 0; i < fingerCount; i++) {
-				if (currentFrameIndex - fingers[i].lastSeenFrameIndex > 0) {
+				if (fingers[i].id != MouseFingerID && currentFrameIndex - fingers[i].lastSeenFrameIndex > 0) {
 					fingers[i].phase = FingerPhase.Ended;
 				}
 			}

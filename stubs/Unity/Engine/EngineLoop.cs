@@ -93,6 +93,8 @@ namespace UnityEngine
                     entry.Key.DestroyNow();
                 }
             }
+
+            Input.EndFrame();
         }
 
         /// <summary>Steps frames of the given length until the given number of seconds of game time has passed.</summary>
@@ -116,6 +118,7 @@ namespace UnityEngine
             invocations.Clear();
             destroyQueue.Clear();
             Time.Reset();
+            Input.Reset();
         }
 
         /// <summary>Sends a message (such as OnApplicationPause or OnApplicationQuit) to every running script.</summary>
