@@ -60,9 +60,13 @@ namespace Example
             BuildIsland();
         }
 
-        /// <summary>The island: its camera, a 40 x 40 grid with its overlay, and the input that pans, zooms and taps it.</summary>
+        /// <summary>The island: its camera, a 40 x 40 grid with its overlay, the input that pans, zooms and taps it, its
+        /// game state, land, achievements, builder and destroyer, the prefabs of what can be built, and the HUD.</summary>
         static void BuildIsland()
         {
+            new GameObject("Variables").AddComponent<CIGVariables>();
+            new GameObject("WebService").AddComponent<CIGWebService>();
+            BuildGui();
             Camera camera = new GameObject("IslandCamera").AddComponent<Camera>();
             camera.transform.position = new Vector3(0f, -20f, -100f);
 
@@ -76,7 +80,106 @@ namespace Example
             island.grid = gridObject.AddComponent<Grid>();
             gridObject.AddComponent<GridOverlay>();
             islandObject.AddComponent<IslandInput>();
+            island.gameState = islandObject.AddComponent<CIGGameState>();
+            islandObject.AddComponent<CIGExpansions>();
+            islandObject.AddComponent<CIGAchievementManager>();
+            islandObject.AddComponent<CIGTutorialManager>().state = CIGTutorialState.Finished;
+            island.builder = islandObject.AddComponent<CIGBuilder>();
+            island.destroyer = islandObject.AddComponent<CIGDestroyer>();
+            island.tilePrefabs = BuildPrefabs();
             islandObject.SetActive(true);
+        }
+
+        /// <summary>The prefabs of the island's tiles, kept under an inactive holder as assets are.</summary>
+        static GameObject[] BuildPrefabs()
+        {
+            GameObject holder = new GameObject("Prefabs");
+            holder.SetActive(false);
+            GameObject road = Tile(holder, "Road", 1, 1);
+            road.AddComponent<Road>();
+            CIGBuilding house = Tile(holder, "House", 2, 2).AddComponent<CIGBuilding>();
+            Building(house, "house", 1, 500, 0, 20, 30f, 0);
+            house.people = 20;
+            CIGBuilding park = Tile(holder, "Park", 1, 1).AddComponent<CIGBuilding>();
+            Building(park, "park", 2, 300, 0, 10, 20f, 3);
+            park.baseHappinessValue = 30;
+            CIGTradingCenter trading = Tile(holder, "TradingCenter", 3, 3).AddComponent<CIGTradingCenter>();
+            Building(trading, "trading_center", 5, 2000, 2, 100, 120f, 5);
+            CIGCurrencyExchangeOffice exchange = Tile(holder, "ExchangeOffice", 2, 2).AddComponent<CIGCurrencyExchangeOffice>();
+            Building(exchange, "exchange_office", 3, 1500, 0, 50, 60f, 2);
+            exchange.deals = new[]
+            {
+                new CIGCurrencyExchangeOffice.ExchangeDeal { gold = 1, cash = 15000, level = 0 },
+                new CIGCurrencyExchangeOffice.ExchangeDeal { gold = 5, cash = 90000, level = 1 }
+            };
+            return new[] { road, house.gameObject, park.gameObject, trading.gameObject, exchange.gameObject };
+        }
+
+        static GameObject Tile(GameObject holder, string name, int sizeU, int sizeV)
+        {
+            GameObject tile = new GameObject(name);
+            tile.transform.SetParent(holder.transform);
+            tile.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(200 * sizeU, 100 * sizeV), new Rect(0, 0, 200 * sizeU, 100 * sizeV), new Vector2(0.5f, 0f), 100f);
+            tile.AddComponent<BoxCollider2D>().size = new Vector2(sizeU, sizeV * 0.5f);
+            GridTile gridTile = tile.AddComponent<GridTile>();
+            gridTile.gridSizeU = sizeU;
+            gridTile.gridSizeV = sizeV;
+            return tile;
+        }
+
+        static void Building(CIGBuilding building, string key, int unlockLevel, int cash, int gold, int xp, float constructionSeconds, int maximumLevel)
+        {
+            building.localNameKey = key;
+            building.infoKey = key + "_info";
+            building.unlockLevel = unlockLevel;
+            building.cashPrice = cash;
+            building.goldPrice = gold;
+            building.xpReward = xp;
+            building.constructionDuration = constructionSeconds;
+            building.upgradeDuration = constructionSeconds * 2f;
+            building.maximumLevel = maximumLevel;
+        }
+
+        /// <summary>The screens: the HUD and its confirm bar, each state with its view.</summary>
+        static void BuildGui()
+        {
+            GameObject gui = new GameObject("GUI");
+            gui.SetActive(false);
+            StateMachine machine = gui.AddComponent<StateMachine>();
+            HUDView hudView = View<HUDView>(gui, "HUDView");
+            hudView.inviteButton = Widget<UIButton>(hudView, "InviteButton");
+            machine.startState = State<HUDState>(gui, "HUD", hudView);
+            HUDConfirmView confirmView = View<HUDConfirmView>(gui, "HUDConfirmView");
+            confirmView.hintLabel = Widget<UILabel>(confirmView, "Hint");
+            confirmView.okButton = Widget<UIButton>(confirmView, "OK");
+            confirmView.cancelButton = Widget<UIButton>(confirmView, "Cancel");
+            confirmView.flipButton = Widget<UIButton>(confirmView, "Flip");
+            State<HUDConfirmState>(gui, "HUDConfirm", confirmView);
+            gui.SetActive(true);
+        }
+
+        static T View<T>(GameObject gui, string name) where T : GUIView
+        {
+            GameObject view = new GameObject(name);
+            view.transform.SetParent(gui.transform);
+            view.SetActive(false);
+            return view.AddComponent<T>();
+        }
+
+        static T Widget<T>(Component parent, string name) where T : Component
+        {
+            GameObject widget = new GameObject(name);
+            widget.transform.SetParent(parent.transform);
+            return widget.AddComponent<T>();
+        }
+
+        static T State<T>(GameObject gui, string name, GUIView view) where T : State
+        {
+            GameObject state = new GameObject(name);
+            state.transform.SetParent(gui.transform);
+            T added = state.AddComponent<T>();
+            added.view = view;
+            return added;
         }
     }
 }

@@ -24,6 +24,7 @@ namespace GameServer
         readonly Messages messages;
         readonly Leaderboards leaderboards;
         readonly Friends friends;
+        readonly WebService webService = new WebService();
 
         Server(int port)
         {
@@ -82,7 +83,7 @@ namespace GameServer
                 Request request = new Request(context.Request);
                 lock (gate)
                 {
-                    reply = accounts.Handle(request) ?? messages.Handle(request) ?? leaderboards.Handle(request) ?? friends.Handle(request);
+                    reply = accounts.Handle(request) ?? messages.Handle(request) ?? leaderboards.Handle(request) ?? friends.Handle(request) ?? webService.Handle(request);
                 }
                 if (reply == null)
                 {

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace LanvoRix {
 	/// <summary>
 	/// An island: its camera and the world bounds the camera stays in, its zoom limits, its grid, and the
-	/// builder and destroyer that taps on it drive.
+	/// builder and destroyer that taps on it drive, and the game's state.
 	/// </summary>
 	public class IsometricIsland : MonoBehaviour {
 		public Camera islandCamera;
@@ -13,8 +13,9 @@ namespace LanvoRix {
 		public float minPixelsPerInch = 40f;
 		public float maxPixelsPerInch = 200f;
 		public Grid grid;
-		public Builder builder;
-		public Destroyer destroyer;
+		public CIGBuilder builder;
+		public CIGDestroyer destroyer;
+		public CIGGameState gameState;
 
 		/// <summary>
 		/// The island the component belongs to: the nearest among its parents, else the island of the scene, else null.

@@ -68,3 +68,16 @@ public enum CIGTutorialState
     /// </summary>
     StateCount
 }
+
+/// <summary>
+/// The island's tutorial and how far the player has come in it.
+/// </summary>
+public class CIGTutorialManager : UnityEngine.MonoBehaviour
+{
+    public CIGTutorialState state;
+
+    public bool IsFinished
+    {
+        get { return state == CIGTutorialState.Finished; }
+    }
+}

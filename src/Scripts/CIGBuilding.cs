@@ -1,0 +1,79 @@
+using System;
+using LanvoRix;
+using UnityEngine;
+
+/// <summary>
+/// One of the game's buildings: its name and info in the player's language, the level it is unlocked at, its price
+/// (the cash and gold it costs and the XP it earns), the people living in it, whether it may be moved or
+/// demolished, and what it costs to finish what it is constructing or upgrading now.
+/// </summary>
+public class CIGBuilding : HappinessBuilding
+{
+	public string localNameKey;
+	public string infoKey;
+	public int unlockLevel;
+	public int cashPrice;
+	public int goldPrice;
+	public int xpReward;
+	public int people;
+	public bool consumesEnergy;
+	public bool consumesDaylight;
+	public bool movable = true;
+	public bool destructible = true;
+
+	[SerializeField]
+	private GameObject prefab;
+
+	public string LocalName
+	{
+		get { return Localization.Get(localNameKey); }
+	}
+
+	public Currencies PurchasePrice
+	{
+		get { return new Currencies("Cash", cashPrice) + new Currencies("Gold", goldPrice) + new Currencies("XP", xpReward); }
+	}
+
+	/// <summary>
+	/// The prefab the building was made from (the building itself when it is a prefab).
+	/// </summary>
+	public GameObject Prefab
+	{
+		get { return prefab != null ? prefab : gameObject; }
+		set { prefab = value; }
+	}
+
+	public bool CanActivate
+	{
+		get { return State == BuildingState.Normal && !Activated; }
+	}
+
+	private double TimeLeft
+	{
+		get { return Math.Max(ConstructionTimeLeft, UpgradeTimeLeft); }
+	}
+
+	/// <summary>
+	/// One gold for every started five minutes left, at least one while anything is left.
+	/// </summary>
+	public decimal SpeedupCostGold
+	{
+		get { return TimeLeft > 0.0 ? Math.Max(1m, Math.Ceiling((decimal)TimeLeft / 300m)) : 0m; }
+	}
+
+	public decimal SpeedupCostCash
+	{
+		get
+		{
+			CIGVariables variables = CIGVariables.Instance;
+			return Math.Ceiling(SpeedupCostGold * variables.GoldToCashRatio / 10m * (decimal)variables.FactorForSpeedupCostCash());
+		}
+	}
+
+	public string InfoText(out bool consumesEnergy, out bool consumesDaylight)
+	{
+		consumesEnergy = this.consumesEnergy;
+		consumesDaylight = this.consumesDaylight;
+		return Localization.Get(infoKey);
+	}
+}
