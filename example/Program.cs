@@ -56,8 +56,11 @@ namespace Example
         {
             new GameObject("Scheduler").AddComponent<Scheduler>();
             new GameObject("TimerManager").AddComponent<TimerManager>();
+            CIGGameInterface game = new GameObject("GameInterface").AddComponent<CIGGameInterface>();
             new GameObject("QuanoTroServices").AddComponent<CIGQuanoTroServices>();
             BuildIsland();
+            game.fullscreenOverlay = GameObject.Find("/GUI/FullscreenOverlay");
+            game.fullscreenOverlay.SetActive(false);
         }
 
         /// <summary>The island: its camera, a 40 x 40 grid with its overlay, the input that pans, zooms and taps it, its
@@ -155,6 +158,7 @@ namespace Example
             confirmView.cancelButton = Widget<UIButton>(confirmView, "Cancel");
             confirmView.flipButton = Widget<UIButton>(confirmView, "Flip");
             State<HUDConfirmState>(gui, "HUDConfirm", confirmView);
+            Widget<UIWidget>(machine, "FullscreenOverlay");
             gui.SetActive(true);
         }
 

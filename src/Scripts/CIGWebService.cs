@@ -89,7 +89,8 @@ public class CIGWebService : IXBERO.Core.SingletonMonobehaviour<CIGWebService>
 
 		var gameSettings = ReadStrings(answer, "gameSettings");
 		var properties = ReadStrings(answer, "apiProperties");
-		object sale, saleExpiry, useBadge;
+		object sale, saleExpiry, useBadge, eventToken;
+		answer.TryGetValue("eventToken", out eventToken);
 		answer.TryGetValue("sale", out sale);
 		answer.TryGetValue("saleExpiry", out saleExpiry);
 		answer.TryGetValue("useBadge", out useBadge);
@@ -106,6 +107,10 @@ public class CIGWebService : IXBERO.Core.SingletonMonobehaviour<CIGWebService>
 		Sale = (string)sale ?? "";
 		SaleExpiry = DateTime.SpecifyKind(expiry, DateTimeKind.Utc);
 		UseBadge = useBadge != null && (bool)useBadge;
+		if (eventToken is string)
+		{
+			LanvoRix.EdwinServerEventHandler.ReceivedEventToken((string)eventToken);
+		}
 		return true;
 	}
 

@@ -1,11 +1,11 @@
 // Part of the stand-in for the game's server: the web service's pull, a game's remote configuration, per game id.
 // GET /webservice/pull?game=ID answers
 //   {"gameSettings":{"key":"value",...},"sale":"cash,gold","saleExpiry":"2026-12-31T00:00:00Z","useBadge":true,
-//    "apiProperties":{"succf":"50%"}}
-// gameSettings and apiProperties hold strings; sale is the comma-separated sale types; saleExpiry is UTC, ISO 8601.
+//    "apiProperties":{"succf":"50%"},"eventToken":"abc"}
+// gameSettings and apiProperties hold strings; eventToken is the event token the server hands the player last; sale is the comma-separated sale types; saleExpiry is UTC, ISO 8601.
 // A game that nothing was set for has empty objects, sale "", saleExpiry 1970-01-01T00:00:00Z and useBadge false.
 // POST /webservice/settings?game=ID, by whoever runs the server, with a body of the same shape, merges it
-// (gameSettings and apiProperties key by key, a null value removing the key; sale, saleExpiry and useBadge replaced
+// (gameSettings and apiProperties key by key, a null value removing the key; sale, saleExpiry, useBadge and eventToken replaced
 // when present) and answers {}.
 using System;
 using System.Collections.Generic;
@@ -96,6 +96,10 @@ namespace GameServer
             if (body.ContainsKey("useBadge"))
             {
                 settings["useBadge"] = Request.Bool(body, "useBadge");
+            }
+            if (body.ContainsKey("eventToken"))
+            {
+                settings["eventToken"] = Request.Str(body, "eventToken");
             }
         }
     }

@@ -9,6 +9,7 @@ using System.Threading;
 using IXBERO.Storage;
 using IXBERO.Storage.Web;
 using LanvoRix;
+using LanvoRix.Ads;
 using UnityEngine;
 using Xunit;
 
@@ -33,32 +34,36 @@ namespace Game.Tests
             return Device;
         }
 
-        /// <summary>Quits and starts again on the same device; the singletons named lose their instance, as in a new process.</summary>
-        public static void Restart(params Type[] singletons)
+        /// <summary>Quits and starts again on the same device.</summary>
+        public static void Restart()
         {
-            SwitchTo(Device, singletons);
+            SwitchTo(Device);
         }
 
-        /// <summary>Quits and starts the game on the given device.</summary>
-        public static void SwitchTo(string device, params Type[] singletons)
+        /// <summary>Quits and starts the game on the given device, as a new process: the game's singletons and caches are gone.</summary>
+        public static void SwitchTo(string device)
         {
             EngineLoop.Broadcast("OnApplicationQuit", null);
-            foreach (Type type in singletons)
-            {
-                typeof(Singleton<>).MakeGenericType(type).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
-            Open(device);
-        }
-
-        static void Open(string device)
-        {
             Device = device;
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", device);
             EngineLoop.Reset();
-            ((IDictionary)typeof(Storage).GetField("instances", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            ((IDictionary)typeof(WWWCache).GetField("caches", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            foreach (Type type in typeof(CityIsland).Assembly.GetTypes())
+            {
+                for (Type b = type.BaseType; b != null && !type.ContainsGenericParameters; b = b.BaseType)
+                {
+                    if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
+                    {
+                        b.GetField("_instance", Hidden).SetValue(null, null);
+                    }
+                }
+            }
+            typeof(SharedAdState).GetField("_gameInterface", Hidden).SetValue(null, null);
+            ((IDictionary)typeof(Storage).GetField("instances", Hidden).GetValue(null)).Clear();
+            ((IDictionary)typeof(WWWCache).GetField("caches", Hidden).GetValue(null)).Clear();
             Example.Program.BuildScene();
         }
+
+        const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
 
         public static void Frames(int count)
         {

@@ -46,7 +46,7 @@ public class AchievementPopupState : PopupBaseState {
 		ClosePopup();
 
 		achievements.RegisterVideoWatchedEvent();
-		Singleton<VCIS2VideoManager>.Instance.ShowVideo();
+		Singleton<LanvoRix.Ads.DefaultVideoManager>.Instance.ShowVideo();
 	}
 
 	public void InviteFriends() {

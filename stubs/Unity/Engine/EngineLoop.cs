@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop: the host steps frames through EngineLoop.Step, which calls the
 // scripts' Start, Update, coroutines, LateUpdate and the Destroy queue by reflection, as Unity does, private
-// methods included; Awake, OnEnable, OnDisable and OnDestroy are called as objects are made, (de)activated and destroyed.
+// methods included; Awake, OnEnable, OnDisable and OnDestroy are called as objects are made, (de)activated and destroyed;
+// actions queued by the SDK stand-ins (EngineLoop.Later) run at the start of the next frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,7 @@ namespace UnityEngine
         static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly List<Action> later = new List<Action>();
 
         class Invocation
         {
@@ -30,6 +32,20 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             Time.Advance(deltaTime);
+
+            Action[] due = later.ToArray();
+            later.Clear();
+            foreach (Action action in due)
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
 
             foreach (Invocation invocation in invocations.Where(i => i.due <= Time.time).ToArray())
             {
@@ -117,8 +133,23 @@ namespace UnityEngine
             coroutines.Clear();
             invocations.Clear();
             destroyQueue.Clear();
+            later.Clear();
             Time.Reset();
             Input.Reset();
+            Application.Reset();
+            AudioListener.Reset();
+            Resources.Reset();
+            Prime31.AdMob.Reset();
+            global::Vungle.Reset();
+            global::AdColony.Reset();
+            global::GoogleAnalytics.Reset();
+            global::Adjust.Reset();
+        }
+
+        /// <summary>Queues an action to run at the start of the next frame (as an SDK answers a call asynchronously).</summary>
+        internal static void Later(Action action)
+        {
+            later.Add(action);
         }
 
         /// <summary>Sends a message (such as OnApplicationPause or OnApplicationQuit) to every running script.</summary>

@@ -21,7 +21,7 @@ namespace Game.Tests.Framework
             Assert.True(rewards.CanGetVideoRewardAtTime(now.AddMinutes(6)));
             rewards.OnVideoWatched();
 
-            GameScene.Restart(typeof(VideoRewards2Manager));
+            GameScene.Restart();
             rewards = VideoRewards2Manager.Instance;
             rewards.Initialise(TimeSpan.FromHours(1), 2, TimeSpan.FromMinutes(5));
             Assert.Equal(2, rewards.VideosRewardsThisTimespan);

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LanvoRix.Controls;
-using LanvoRix.Utility;
 
 namespace LanvoRix
 {
@@ -90,6 +88,11 @@ namespace LanvoRix
         /// Adds one to the number of videos watched
         /// </summary>
         void AddVideoWatched();
+
+        /// <summary>
+        /// Tracks a video watched through the named provider.
+        /// </summary>
+        void TrackVideoWatched(string providerName);
 
         /// <summary>
         /// Gets the country code of the player

@@ -9,5 +9,11 @@ namespace LanvoRix
     public interface INativeBindings
     {
         void ShowFacebookPrompt(string url, Action successCallback, Action failCallback);
+
+        void RateThisApp(string appId, string title, string message);
+
+        void OpenAppInStore(string applicationId, string link, string referrer);
+
+        bool IsAppInstalled(string applicationId);
     }
 }

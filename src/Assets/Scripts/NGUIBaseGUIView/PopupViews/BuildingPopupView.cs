@@ -49,7 +49,7 @@ public class BuildingPopupView : PopupBaseView
 		RelocateButton.gameObject.SetActive(!speedupState && !building.CanActivate && building.movable);
 		DestroyButton.gameObject.SetActive(!speedupState && building.destructible);
 		if(speedupState && building.IsUpgrading && building.UpgradeTimeLeft <= 1800 &&
-		   building.SpeedupCostGold <= 1.0m && Singleton<VideoRewards2Manager>.Instance.CanGetVideoRewardNow() && Singleton<VCIS2VideoManager>.Instance.VideoAvailable)
+		   building.SpeedupCostGold <= 1.0m && Singleton<VideoRewards2Manager>.Instance.CanGetVideoRewardNow() && Singleton<DefaultVideoManager>.Instance.VideoAvailable)
 		{
 			SpeedupGoldButton.gameObject.SetActive(false);
 			SpeedupCashButton.gameObject.SetActive(false);
