@@ -5,6 +5,7 @@
 // tells the scripts that the application quits, as the player does.
 using System;
 using System.Globalization;
+using System.Reflection;
 using IXBERO.Core;
 using IXBERO.Scheduling;
 using LanvoRix;
@@ -69,7 +70,6 @@ namespace Example
         {
             new GameObject("Variables").AddComponent<CIGVariables>();
             new GameObject("WebService").AddComponent<CIGWebService>();
-            BuildGui();
             Camera camera = new GameObject("IslandCamera").AddComponent<Camera>();
             camera.transform.position = new Vector3(0f, -20f, -100f);
 
@@ -91,6 +91,7 @@ namespace Example
             island.destroyer = islandObject.AddComponent<CIGDestroyer>();
             island.tilePrefabs = BuildPrefabs();
             islandObject.SetActive(true);
+            BuildGui(island.tilePrefabs[0].transform.parent.gameObject);
         }
 
         /// <summary>The prefabs of the island's tiles, kept under an inactive holder as assets are.</summary>
@@ -143,31 +144,67 @@ namespace Example
             building.maximumLevel = maximumLevel;
         }
 
-        /// <summary>The screens: the HUD and its confirm bar, each state with its view.</summary>
-        static void BuildGui()
+        /// <summary>The screens: the HUD, its confirm bar and the popups, each state with its view, the views' widgets
+        /// wired as their prefabs hold them, and the PopupManager.</summary>
+        static void BuildGui(GameObject prefabs)
         {
             GameObject gui = new GameObject("GUI");
             gui.SetActive(false);
             StateMachine machine = gui.AddComponent<StateMachine>();
-            HUDView hudView = View<HUDView>(gui, "HUDView");
-            hudView.inviteButton = Widget<UIButton>(hudView, "InviteButton");
-            machine.startState = State<HUDState>(gui, "HUD", hudView);
-            HUDConfirmView confirmView = View<HUDConfirmView>(gui, "HUDConfirmView");
-            confirmView.hintLabel = Widget<UILabel>(confirmView, "Hint");
-            confirmView.okButton = Widget<UIButton>(confirmView, "OK");
-            confirmView.cancelButton = Widget<UIButton>(confirmView, "Cancel");
-            confirmView.flipButton = Widget<UIButton>(confirmView, "Flip");
-            State<HUDConfirmState>(gui, "HUDConfirm", confirmView);
+            gui.AddComponent<PopupManager>();
+            machine.startState = State<HUDState>(gui, "HUD", View<HUDView>(gui));
+            State<HUDConfirmState>(gui, "HUDConfirm", View<HUDConfirmView>(gui));
+            State<BuildingPopupState>(gui, "BuildingPopup", View<BuildingPopupView>(gui));
+            State<BuyBuildingPopupState>(gui, "BuyBuildingPopup", View<BuyBuildingPopupView>(gui));
+            State<BuyExpansionPopupState>(gui, "BuyExpansionPopup", View<BuyExpansionPopupView>(gui));
+            CurrencyExchangeOfficePopupView exchange = View<CurrencyExchangeOfficePopupView>(gui);
+            exchange.ExchangeCurrencyButtonPrefab = Prefab<ExchangeButton>(prefabs).gameObject;
+            exchange.ExchangeCurrencyButtonPrefab.AddComponent<UIPanel>();
+            State<CurrencyExchangeOfficePopupState>(gui, "CurrencyExchangeOfficePopup", exchange);
+            State<GenericPopupState>(gui, "GenericPopup", View<GenericPopupView>(gui));
+            State<AchievementPopupState>(gui, "AchievementPopup", View<AchievementPopupView>(gui));
+            AchievementsListPopupView achievements = View<AchievementsListPopupView>(gui);
+            achievements.AchievementItemPrefab = Prefab<AchievementItem>(prefabs).gameObject;
+            State<AchievementsListPopupState>(gui, "AchievementsListPopup", achievements);
+            State<SpeedupPopupState>(gui, "SpeedupPopup", View<SpeedupPopupView>(gui));
+            LanguagePopupView languages = View<LanguagePopupView>(gui);
+            foreach (CIGEnums.ELanguage language in new[] { CIGEnums.ELanguage.English, CIGEnums.ELanguage.German, CIGEnums.ELanguage.French })
+            {
+                Widget<LanguageItem>(languages, language.ToString()).language = language;
+            }
+            State<LanguagePopupState>(gui, "LanguagePopup", languages);
+            LeaderboardsPopupView leaderboards = View<LeaderboardsPopupView>(gui);
+            leaderboards.recyclerView.itemPrefab = Prefab<LeaderboardItem>(prefabs).gameObject;
+            State<LeaderboardsPopupState>(gui, "LeaderboardsPopup", leaderboards);
+            State<LevelUpPopupState>(gui, "LevelUpPopup", View<LevelUpPopupView>(gui));
+            MoreCashGoldPopupState moreCurrency = State<MoreCashGoldPopupState>(gui, "MoreCashGoldPopup", null);
+            moreCurrency.view = Wire(Widget<MoreCashGoldPopupView>(machine, "MoreCashGoldPopupView"));
+            moreCurrency.view.gameObject.SetActive(false);
+            moreCurrency.view.State = moreCurrency;
+            moreCurrency.view.PaymentButtonPrefab = Prefab<BuyMoreCurrencyButton>(prefabs).gameObject;
+            moreCurrency.packs = new[]
+            {
+                new BuyMoreCurrencyButton.BuyMoreCurrency { productId = "isocity.cash.small", currency = "Cash", amount = 25000, price = "0.99" },
+                new BuyMoreCurrencyButton.BuyMoreCurrency { productId = "isocity.cash.large", currency = "Cash", amount = 150000, price = "4.99" },
+                new BuyMoreCurrencyButton.BuyMoreCurrency { productId = "isocity.gold.small", currency = "Gold", amount = 10, price = "0.99" }
+            };
             Widget<UIWidget>(machine, "FullscreenOverlay");
             gui.SetActive(true);
         }
 
-        static T View<T>(GameObject gui, string name) where T : GUIView
+        static T View<T>(GameObject gui) where T : GUIView
         {
-            GameObject view = new GameObject(name);
+            GameObject view = new GameObject(typeof(T).Name);
             view.transform.SetParent(gui.transform);
             view.SetActive(false);
-            return view.AddComponent<T>();
+            return Wire(view.AddComponent<T>());
+        }
+
+        static T Prefab<T>(GameObject prefabs) where T : Component
+        {
+            GameObject item = new GameObject(typeof(T).Name);
+            item.transform.SetParent(prefabs.transform);
+            return Wire(item.AddComponent<T>());
         }
 
         static T Widget<T>(Component parent, string name) where T : Component
@@ -175,6 +212,40 @@ namespace Example
             GameObject widget = new GameObject(name);
             widget.transform.SetParent(parent.transform);
             return widget.AddComponent<T>();
+        }
+
+        /// <summary>Gives each widget field of a view or item a widget of its own on a child, as its prefab holds it:
+        /// a button gets its label, an array of widgets one widget, an array of tweens none.</summary>
+        static T Wire<T>(T owner) where T : Component
+        {
+            for (Type type = owner.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type widget = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+                    if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || !typeof(Component).IsAssignableFrom(widget) || typeof(State).IsAssignableFrom(widget))
+                    {
+                        continue;
+                    }
+                    if (field.FieldType.IsArray)
+                    {
+                        Array widgets = Array.CreateInstance(widget, widget.IsAbstract ? 0 : 1);
+                        if (!widget.IsAbstract)
+                        {
+                            widgets.SetValue(Widget<Transform>(owner, field.Name).gameObject.AddComponent(widget), 0);
+                        }
+                        field.SetValue(owner, widgets);
+                        continue;
+                    }
+                    Component added = Widget<Transform>(owner, field.Name).gameObject.AddComponent(widget);
+                    if (added is UIButton)
+                    {
+                        Widget<UILabel>(added, "Label");
+                    }
+                    field.SetValue(owner, added);
+                }
+            }
+            return owner;
         }
 
         static T State<T>(GameObject gui, string name, GUIView view) where T : State

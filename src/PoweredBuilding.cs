@@ -32,6 +32,17 @@ namespace LanvoRix
 			get { return IsUpgrading ? Math.Max(0.0, (upgradeEndUtc - DateTime.UtcNow).TotalSeconds) : 0.0; }
 		}
 
+		/// <summary>
+		/// Switches on a constructed building that is off.
+		/// </summary>
+		public void Activate()
+		{
+			if (State == BuildingState.Normal)
+			{
+				Activated = true;
+			}
+		}
+
 		public void StartUpgrade()
 		{
 			IsUpgrading = true;

@@ -22,6 +22,7 @@ public class CIGBuilder : MonoBehaviour
 	public static readonly Color TakenColor = new Color(1f, 0f, 0f, 0.5f);
 
 	private GameObject roadPrefab;
+	private GridIndex movingFrom = GridIndex.invalid;
 	private readonly List<GridIndex> shownCells = new List<GridIndex>();
 
 	private IsometricIsland Island
@@ -148,13 +149,31 @@ public class CIGBuilder : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Places the preview where it fits and pays for it; false leaves it to be moved.
+	/// Picks up a placed tile to move it, as a preview is moved.
+	/// </summary>
+	public void BeginMoving(GridTile tile)
+	{
+		Vacate(tile);
+		movingFrom = tile.index;
+		tile.status = GridTile.Status.Moving;
+		currentTile = tile;
+		isBuilding = true;
+		UpdateBuild(tile.index);
+	}
+
+	/// <summary>
+	/// Places the preview where it fits and pays for it (a moved tile just stays); false leaves it to be moved.
 	/// </summary>
 	public bool ConfirmBuilding()
 	{
 		if (!Fits(currentTile, currentTile.index))
 		{
 			return false;
+		}
+		if (!movingFrom.isInvalid)
+		{
+			PutDown();
+			return true;
 		}
 		CIGBuilding building = currentTile.GetComponent<CIGBuilding>();
 		Currencies price = building.PurchasePrice;
@@ -176,11 +195,27 @@ public class CIGBuilder : MonoBehaviour
 		UpdateBuild(currentTile.index);
 	}
 
+	private void PutDown()
+	{
+		Occupy(currentTile);
+		currentTile.status = GridTile.Status.Created;
+		currentTile = null;
+		movingFrom = GridIndex.invalid;
+		EndBuilding();
+	}
+
 	/// <summary>
-	/// Ends placing: a preview that was not placed goes.
+	/// Ends placing: a preview that was not placed goes, a moved tile goes back where it was.
 	/// </summary>
 	public void EndBuilding()
 	{
+		if (currentTile != null && !movingFrom.isInvalid)
+		{
+			currentTile.index = movingFrom;
+			currentTile.UpdateTransform();
+			PutDown();
+			return;
+		}
 		if (currentTile != null)
 		{
 			Destroy(currentTile.gameObject);

@@ -43,6 +43,20 @@ public class CIGBuilding : HappinessBuilding
 		set { prefab = value; }
 	}
 
+	/// <summary>
+	/// The next level's price: the cash price by CIGVariables' factor for the level, the gold price by its factor for
+	/// gold buildings.
+	/// </summary>
+	public Currencies UpgradePrice
+	{
+		get
+		{
+			CIGVariables variables = CIGVariables.Instance;
+			return new Currencies("Cash", Math.Ceiling(cashPrice * (decimal)variables.UpgradeCostFactorPowerBuilding(CurrentLevel)))
+				+ new Currencies("Gold", Math.Ceiling(goldPrice * (decimal)variables.UpgradeCostFactorGoldBuildings));
+		}
+	}
+
 	public bool CanActivate
 	{
 		get { return State == BuildingState.Normal && !Activated; }
@@ -68,6 +82,17 @@ public class CIGBuilding : HappinessBuilding
 			CIGVariables variables = CIGVariables.Instance;
 			return Math.Ceiling(SpeedupCostGold * variables.GoldToCashRatio / 10m * (decimal)variables.FactorForSpeedupCostCash());
 		}
+	}
+
+	void Start()
+	{
+		Clickable.Instance(gameObject).OnClickEvent += clicked =>
+		{
+			if (Tile.status == GridTile.Status.Created && PopupManager.IsAvailable && !PopupManager.Instance.IsOpen)
+			{
+				PopupManager.Instance.OpenPopup<BuildingPopupState>().Building = this;
+			}
+		};
 	}
 
 	public string InfoText(out bool consumesEnergy, out bool consumesDaylight)

@@ -12,18 +12,22 @@ using UnityEngine;
 /// <summary>
 /// The game's side of the ad, tracking and web-service framework: it answers from the game's state and services and
 /// registers itself in the ServiceLocator when it wakes up, before any ad class or tracker is used. It tells the
-/// interstitial manager of the game's moments: the loading screen at the start, every second played and each new level.
+/// interstitial manager of the game's moments (the loading screen at the start, every second played and each new
+/// level) and the rating prompt of each new level.
 /// </summary>
 public class CIGGameInterface : MonoBehaviour, IGameInterface
 {
 	private const string UserIdKey = "userId";
 
 	public GameObject fullscreenOverlay;
+	public string appId = "com.example.isocity";
+	public int buildVersion = 1;
 
 	private readonly List<Action<bool>> pauseHandlers = new List<Action<bool>>();
 	private List<ITracker> trackers;
 	private float volumeBeforeMute = 1f;
 	private float sessionSeconds;
+	private CIGRatingRequestManager ratingRequests;
 
 	void Awake()
 	{
@@ -34,6 +38,9 @@ public class CIGGameInterface : MonoBehaviour, IGameInterface
 	{
 		DefaultInterstitialManager.Instance.OnLoadingScreen();
 		CIGGameState.Instance.ValueChangedEvent += OnGameStateChanged;
+		Messenger messenger = new Messenger();
+		messenger.Subscribe<RatingRequestManager.RatingScreenEvent>(screen => TrackScreenView(screen.ScreenName));
+		ratingRequests = new CIGRatingRequestManager(this, GetNativeBindings(), messenger, appId, buildVersion);
 	}
 
 	void Update()
@@ -59,6 +66,7 @@ public class CIGGameInterface : MonoBehaviour, IGameInterface
 		if (key == CIGGameState.LevelKey)
 		{
 			DefaultInterstitialManager.Instance.OnLevelUp((int)newValue);
+			ratingRequests.NotifyInterestingEvent();
 		}
 	}
 
@@ -159,9 +167,17 @@ public class CIGGameInterface : MonoBehaviour, IGameInterface
 		return CIGGameState.Instance.TotalMinutesPlayed;
 	}
 
+	/// <summary>
+	/// Tells the player about the game's ads, when no other popup is open.
+	/// </summary>
 	public bool ShowAdInfoPopup()
 	{
-		return false;
+		if (!PopupManager.IsAvailable || PopupManager.Instance.IsOpen)
+		{
+			return false;
+		}
+		PopupManager.Instance.OpenPopup<GenericPopupState>().UpdateInfo(null, null, Localization.Get("ads_info_title"), Localization.Get("ads_info_body"), Localization.Get("ok"), null, null, null, null, true);
+		return true;
 	}
 
 	public void ShowFullscreenOverlay()

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using IXBERO.Storage;
 using LanvoRix;
 using UnityEngine;
@@ -102,7 +103,8 @@ public class CIGGameState : AbstractState<CIGGameState>
 	}
 
 	/// <summary>
-	/// Spends the price if the balance covers all of it; done hears whether it did and what was spent.
+	/// Spends the price if the balance covers all of it; done hears whether it did and what was spent. When it doesn't
+	/// and more currency may be offered, the popup that sells the missing currency is asked for.
 	/// </summary>
 	public bool SpendCurrencies(Currencies price, bool offerMoreCurrency, Action<bool, Currencies> done)
 	{
@@ -117,6 +119,11 @@ public class CIGGameState : AbstractState<CIGGameState>
 			{
 				SetValue(key, GetValue(key, 0m) - price.GetValue(key));
 			}
+		}
+		else if (offerMoreCurrency && PopupManager.IsAvailable)
+		{
+			FindObjectOfType<MoreCashGoldPopupState>().Currency = price.Keys.First(key => GetValue(key, 0m) < price.GetValue(key));
+			PopupManager.Instance.RequestFirstPopup<MoreCashGoldPopupState>();
 		}
 		if (done != null)
 		{

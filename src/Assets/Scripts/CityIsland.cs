@@ -84,6 +84,18 @@ public class CityIsland : IsometricIsland {
 	}
 
 	/// <summary>
+	/// Picks a placed tile up to move it, with the confirm bar: OK puts it down where it fits, Cancel puts it back.
+	/// </summary>
+	public void StartMoving(GridTile tile) {
+		StateMachine gui = FindObjectOfType<StateMachine>();
+		gui.SwitchState<HUDConfirmState>();
+		HUDConfirmState confirm = (HUDConfirmState)gui.CurrentState;
+		builder.BeginMoving(tile);
+		confirm.OKEvent += builder.ConfirmBuilding;
+		confirm.CancelEvent += () => { builder.EndBuilding(); return true; };
+	}
+
+	/// <summary>
 	/// The timewarp: every construction and upgrade on the island moves the given number of seconds forward.
 	/// </summary>
 	public void StartSpeedup(int seconds) {

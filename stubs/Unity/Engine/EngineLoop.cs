@@ -144,6 +144,7 @@ namespace UnityEngine
             global::AdColony.Reset();
             global::GoogleAnalytics.Reset();
             global::Adjust.Reset();
+            global::StoreBilling.Reset();
         }
 
         /// <summary>Queues an action to run at the start of the next frame (as an SDK answers a call asynchronously).</summary>

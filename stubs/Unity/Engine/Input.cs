@@ -1,11 +1,21 @@
-// Stand-in for the Unity engine: Input, Touch and TouchPhase, the device input. There is no device: the host
-// (a test or the example) sets the touches, the mouse and the axes before stepping a frame with EngineLoop.Step.
-// Touches and axes last one frame; the mouse position and button stay until set again. GetMouseButtonDown and
-// GetMouseButtonUp are true only in the frame in which the button changed.
+// Stand-in for the Unity engine: Input, Touch, TouchPhase and KeyCode, the device input. There is no device: the host
+// (a test or the example) sets the touches, the mouse, the keys and the axes before stepping a frame with EngineLoop.Step.
+// Touches and axes last one frame; the mouse position and button and the keys stay until set again. GetMouseButtonDown,
+// GetMouseButtonUp and GetKeyDown are true only in the frame in which the button or key changed.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary>The keys the scripts ask about (the Android back button is Escape).</summary>
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Return = 13,
+        Escape = 27,
+        Space = 32
+    }
+
     public enum TouchPhase
     {
         Began,
@@ -36,6 +46,8 @@ namespace UnityEngine
         static bool mouseButton;
         static bool previousMouseButton;
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> previousKeys = new HashSet<KeyCode>();
 
         #region Read by the scripts
 
@@ -69,6 +81,11 @@ namespace UnityEngine
             return button == 0 && !mouseButton && previousMouseButton;
         }
 
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return keys.Contains(key) && !previousKeys.Contains(key);
+        }
+
         public static float GetAxis(string axisName)
         {
             float value;
@@ -92,6 +109,19 @@ namespace UnityEngine
             mouseButton = button0Down;
         }
 
+        /// <summary>Sets whether a key is held; it stays so until set again (GetKeyDown is true in the first frame it is held).</summary>
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (down)
+            {
+                keys.Add(key);
+            }
+            else
+            {
+                keys.Remove(key);
+            }
+        }
+
         /// <summary>Sets the value of an axis such as "Mouse ScrollWheel" for the next frame only.</summary>
         public static void SetAxis(string axisName, float value)
         {
@@ -103,6 +133,8 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             previousMouseButton = mouseButton;
+            previousKeys.Clear();
+            previousKeys.UnionWith(keys);
             currentTouches = new Touch[0];
             axes.Clear();
         }
@@ -113,6 +145,8 @@ namespace UnityEngine
             currentMousePosition = Vector3.zero;
             mouseButton = false;
             previousMouseButton = false;
+            keys.Clear();
+            previousKeys.Clear();
             axes.Clear();
         }
     }

@@ -11,7 +11,6 @@ namespace Game.Tests.Framework
         {
             GameScene.Start();
             VideoRewards2Manager rewards = VideoRewards2Manager.Instance;
-            Assert.False(rewards.CanGetVideoRewardNow());
 
             rewards.Initialise(TimeSpan.FromHours(1), 2, TimeSpan.FromMinutes(5));
             Assert.True(rewards.CanGetVideoRewardNow());

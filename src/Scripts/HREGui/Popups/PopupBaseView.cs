@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using IXBERO.Core;
-using IXBERO.System;
 
 [RequireComponent(typeof(UIPanel))]
 public class PopupBaseView : GUIView

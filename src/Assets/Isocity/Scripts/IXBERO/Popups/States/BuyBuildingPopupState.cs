@@ -1,5 +1,4 @@
 using UnityEngine;
-using IXBERO.Core.EventManagement;
 using IXBERO.Core;
 using LanvoRix;
 using LanvoRix.Tracking;

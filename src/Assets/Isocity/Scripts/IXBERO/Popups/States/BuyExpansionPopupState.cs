@@ -1,5 +1,4 @@
 using UnityEngine;
-using IXBERO.Core.EventManagement;
 using LanvoRix;
 using LanvoRix.Tracking;
 using IXBERO.Core;

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// One language of the language popup.
+/// </summary>
+public class LanguageItem : MonoBehaviour
+{
+	public CIGEnums.ELanguage language;
+}
