@@ -8,6 +8,8 @@ using System.Globalization;
 using System.Reflection;
 using IXBERO.Core;
 using IXBERO.Scheduling;
+using CrossSelling.UI.GameList;
+using IXBERO.Promo;
 using LanvoRix;
 using UnityEngine;
 
@@ -188,7 +190,12 @@ namespace Example
                 new BuyMoreCurrencyButton.BuyMoreCurrency { productId = "isocity.cash.large", currency = "Cash", amount = 150000, price = "4.99" },
                 new BuyMoreCurrencyButton.BuyMoreCurrency { productId = "isocity.gold.small", currency = "Gold", amount = 10, price = "0.99" }
             };
+            State<OtherGamesPopupState>(gui, "OtherGamesPopup", View<OtherGamesPopupView>(gui)).itemPrefab = Prefab<FullOtherGameItemNGUI>(prefabs).gameObject;
+            State<PromoPopupState>(gui, "PromoPopup", View<PromoPopupView>(gui));
             Widget<UIWidget>(machine, "FullscreenOverlay");
+            CIGCrossSelling crossSelling = Wire(Widget<CIGCrossSelling>(machine, "CrossSelling"));
+            Set(crossSelling.gameList.GetComponentInChildren<GameListViewController>(true), "OtherGamePrefab", Prefab<FullOtherGameItem>(prefabs).gameObject);
+            Set(crossSelling.loadingScreen, "otherGamePrefab", Prefab<MoreGamesIcon>(prefabs).gameObject);
             gui.SetActive(true);
         }
 
@@ -214,8 +221,9 @@ namespace Example
             return widget.AddComponent<T>();
         }
 
-        /// <summary>Gives each widget field of a view or item a widget of its own on a child, as its prefab holds it:
-        /// a button gets its label, an array of widgets one widget, an array of tweens none.</summary>
+        /// <summary>Gives each component field of a view or item (a widget, a sub-screen) a component of its own on a child,
+        /// wired the same way, as its prefab holds it: a button gets its label, an array of widgets one widget, an array of
+        /// tweens none, a GameObject field an empty child; prefab fields are left to the caller.</summary>
         static T Wire<T>(T owner) where T : Component
         {
             for (Type type = owner.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
@@ -223,7 +231,15 @@ namespace Example
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type widget = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-                    if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || !typeof(Component).IsAssignableFrom(widget) || typeof(State).IsAssignableFrom(widget))
+                    if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.Name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase) || field.GetValue(owner) != null)
+                    {
+                        continue;
+                    }
+                    if (widget == typeof(GameObject))
+                    {
+                        field.SetValue(owner, Widget<Transform>(owner, field.Name).gameObject);
+                    }
+                    if (!typeof(Component).IsAssignableFrom(widget) || typeof(State).IsAssignableFrom(widget) || typeof(Transform).IsAssignableFrom(widget))
                     {
                         continue;
                     }
@@ -237,7 +253,7 @@ namespace Example
                         field.SetValue(owner, widgets);
                         continue;
                     }
-                    Component added = Widget<Transform>(owner, field.Name).gameObject.AddComponent(widget);
+                    Component added = Wire(Widget<Transform>(owner, field.Name).gameObject.AddComponent(widget));
                     if (added is UIButton)
                     {
                         Widget<UILabel>(added, "Label");
@@ -246,6 +262,20 @@ namespace Example
                 }
             }
             return owner;
+        }
+
+        /// <summary>Sets a field the way the editor sets a prefab's serialized field, private ones too.</summary>
+        static void Set(object owner, string field, object value)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo found = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (found != null)
+                {
+                    found.SetValue(owner, value);
+                    return;
+                }
+            }
         }
 
         static T State<T>(GameObject gui, string name, GUIView view) where T : State

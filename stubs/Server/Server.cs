@@ -1,5 +1,6 @@
 // Part of the stand-in for the game's server: the HTTP listener, the request and reply helpers, and the routing
-// of each request (by path only) to the services, which keep their state in memory under one lock.
+// of each request (by path only) to the services, which keep their state in memory under one lock. Replies are
+// JSON (an object, or an array), or a PNG image for the cross-selling icons and promo images.
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -25,6 +26,7 @@ namespace GameServer
         readonly Leaderboards leaderboards;
         readonly Friends friends;
         readonly WebService webService = new WebService();
+        readonly CrossSelling crossSelling = new CrossSelling();
 
         Server(int port)
         {
@@ -77,15 +79,21 @@ namespace GameServer
         void Serve(HttpListenerContext context)
         {
             int status = 200;
-            JsonNode reply;
+            JsonNode reply = null;
+            byte[] png = null;
             try
             {
                 Request request = new Request(context.Request);
                 lock (gate)
                 {
-                    reply = accounts.Handle(request) ?? messages.Handle(request) ?? leaderboards.Handle(request) ?? friends.Handle(request) ?? webService.Handle(request);
+                    png = crossSelling.Image(request);
+                    if (png == null)
+                    {
+                        reply = accounts.Handle(request) ?? messages.Handle(request) ?? leaderboards.Handle(request) ?? friends.Handle(request) ?? webService.Handle(request)
+                            ?? crossSelling.Handle(request);
+                    }
                 }
-                if (reply == null)
+                if (reply == null && png == null)
                 {
                     throw new ApiException(404, 404, "unknown path: " + request.Method + " " + context.Request.Url.AbsolutePath);
                 }
@@ -98,9 +106,9 @@ namespace GameServer
             }
             try
             {
-                byte[] bytes = Encoding.UTF8.GetBytes(reply.ToJsonString(Plain));
+                byte[] bytes = png ?? Encoding.UTF8.GetBytes(reply.ToJsonString(Plain));
                 context.Response.StatusCode = status;
-                context.Response.ContentType = "application/json";
+                context.Response.ContentType = png != null ? "image/png" : "application/json";
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
@@ -185,6 +193,19 @@ namespace GameServer
             try
             {
                 return JsonNode.Parse(body) as JsonObject ?? throw new ApiException(400, 400, "the body must be a JSON object");
+            }
+            catch (JsonException)
+            {
+                throw new ApiException(400, 400, "the body is not valid JSON");
+            }
+        }
+
+        // The body as a JSON array.
+        public JsonArray JsonList()
+        {
+            try
+            {
+                return JsonNode.Parse(string.IsNullOrWhiteSpace(body) ? "null" : body) as JsonArray ?? throw new ApiException(400, 400, "the body must be a JSON array");
             }
             catch (JsonException)
             {

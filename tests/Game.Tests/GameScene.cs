@@ -6,6 +6,7 @@ using System.Collections;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using IXBERO.Core;
 using IXBERO.Storage;
 using IXBERO.Storage.Web;
 using LanvoRix;
@@ -58,6 +59,7 @@ namespace Game.Tests
                 }
             }
             typeof(SharedAdState).GetField("_gameInterface", Hidden).SetValue(null, null);
+            ((IDictionary)typeof(ServiceLocator).GetField("_services", Hidden).GetValue(null)).Clear();
             ((IDictionary)typeof(Storage).GetField("instances", Hidden).GetValue(null)).Clear();
             ((IDictionary)typeof(WWWCache).GetField("caches", Hidden).GetValue(null)).Clear();
             Example.Program.BuildScene();

@@ -35,7 +35,7 @@ namespace LanvoRix
 
 		public void OpenAppInStore(string applicationId, string link, string referrer)
 		{
-			Application.OpenURL(!string.IsNullOrEmpty(link) ? link : "market://details?id=" + applicationId + (string.IsNullOrEmpty(referrer) ? string.Empty : "&referrer=" + Uri.EscapeDataString(referrer)));
+			Application.OpenURL((string.IsNullOrEmpty(link) ? "market://details?id=" + applicationId : link) + referrer);
 		}
 
 		public bool IsAppInstalled(string applicationId)

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Renderer, SpriteRenderer (with its world bounds), Sprite, Texture and
-// Texture2D (pixels kept in memory), which keep data only; nothing is drawn or uploaded.
+// Texture2D (pixels kept in memory; LoadImage reads a PNG's or JPEG's size only), which keep data only;
+// nothing is drawn, decoded or uploaded.
 
 namespace UnityEngine
 {
@@ -121,6 +122,108 @@ namespace UnityEngine
         /// <summary>Nothing to upload: the pixels stay as set.</summary>
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
         {
+        }
+
+        /// <summary>
+        /// Takes the size of a PNG (from its IHDR) or a JPEG (from its SOF0, SOF1 or SOF2 frame header) and returns true;
+        /// the pixels are not decoded, so they read as Color.clear. Other data returns false and leaves the texture as it was.
+        /// </summary>
+        public bool LoadImage(byte[] data)
+        {
+            int imageWidth;
+            int imageHeight;
+            if (!ReadPngSize(data, out imageWidth, out imageHeight) && !ReadJpegSize(data, out imageWidth, out imageHeight))
+            {
+                return false;
+            }
+            width = imageWidth;
+            height = imageHeight;
+            pixels = null;
+            return true;
+        }
+
+        static readonly byte[] PngSignature = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
+
+        // The signature, then the first chunk: its length, "IHDR", the width and the height (big-endian).
+        static bool ReadPngSize(byte[] data, out int imageWidth, out int imageHeight)
+        {
+            imageWidth = 0;
+            imageHeight = 0;
+            if (data == null || data.Length < 24)
+            {
+                return false;
+            }
+            for (int i = 0; i < PngSignature.Length; i++)
+            {
+                if (data[i] != PngSignature[i])
+                {
+                    return false;
+                }
+            }
+            if (data[12] != (byte)'I' || data[13] != (byte)'H' || data[14] != (byte)'D' || data[15] != (byte)'R')
+            {
+                return false;
+            }
+            long w = ((long)data[16] << 24) | ((long)data[17] << 16) | ((long)data[18] << 8) | data[19];
+            long h = ((long)data[20] << 24) | ((long)data[21] << 16) | ((long)data[22] << 8) | data[23];
+            if (w <= 0 || h <= 0 || w > int.MaxValue || h > int.MaxValue)
+            {
+                return false;
+            }
+            imageWidth = (int)w;
+            imageHeight = (int)h;
+            return true;
+        }
+
+        // SOI, then marker segments up to the first frame header: FF C0/C1/C2, length, precision, height, width.
+        static bool ReadJpegSize(byte[] data, out int imageWidth, out int imageHeight)
+        {
+            imageWidth = 0;
+            imageHeight = 0;
+            if (data == null || data.Length < 4 || data[0] != 0xFF || data[1] != 0xD8)
+            {
+                return false;
+            }
+            int at = 2;
+            while (at + 1 < data.Length)
+            {
+                if (data[at] != 0xFF)
+                {
+                    return false;
+                }
+                byte marker = data[at + 1];
+                if (marker == 0xFF)
+                {
+                    at++;
+                    continue;
+                }
+                at += 2;
+                if (marker == 0x01 || (marker >= 0xD0 && marker <= 0xD7))
+                {
+                    continue;
+                }
+                if (marker == 0xD8 || marker == 0xD9 || marker == 0xDA || at + 1 >= data.Length)
+                {
+                    return false;
+                }
+                int length = (data[at] << 8) | data[at + 1];
+                if (length < 2)
+                {
+                    return false;
+                }
+                if (marker == 0xC0 || marker == 0xC1 || marker == 0xC2)
+                {
+                    if (length < 7 || at + 6 >= data.Length)
+                    {
+                        return false;
+                    }
+                    imageHeight = (data[at + 3] << 8) | data[at + 4];
+                    imageWidth = (data[at + 5] << 8) | data[at + 6];
+                    return imageWidth > 0 && imageHeight > 0;
+                }
+                at += length;
+            }
+            return false;
         }
     }
 

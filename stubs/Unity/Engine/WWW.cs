@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: WWW and WWWForm, web requests over HttpClient (and file:// reads), done in the
-// background: isDone turns true when the answer is in. The environment variable WWW_REDIRECT (for example
+// background: isDone turns true when the answer is in; texture is a Texture2D of the answer's image size. The environment variable WWW_REDIRECT (for example
 // http://127.0.0.1:5080) sends every http(s) request there instead, keeping path and query and sending the
 // original host in the header X-Original-Host.
 using System;
@@ -45,6 +45,20 @@ namespace UnityEngine
         public string text
         {
             get { return Encoding.UTF8.GetString(body); }
+        }
+
+        /// <summary>A new texture made from the downloaded bytes with LoadImage; null while loading, after an error, or when the bytes are no image.</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                if (!done || error != null)
+                {
+                    return null;
+                }
+                Texture2D image = new Texture2D(2, 2);
+                return image.LoadImage(body) ? image : null;
+            }
         }
 
         public override bool keepWaiting

@@ -72,7 +72,7 @@ namespace Game.Tests.Ads
             AdScene.Start();
             INativeBindings bindings = ServiceLocator().GetNativeBindings();
             bindings.RateThisApp("com.example.isocity", string.Empty, string.Empty);
-            bindings.OpenAppInStore("com.example.farm", null, "isocity");
+            bindings.OpenAppInStore("com.example.farm", null, "&referrer=isocity");
             bool? prompted = null;
             bindings.ShowFacebookPrompt("https://example.com/isocity", () => prompted = true, () => prompted = false);
 

@@ -1,10 +1,8 @@
 using System;
-using IXBERO.Base;
 using IXBERO.Promo;
 using UnityEngine;
 
 
-using IXBERO.System;
 
 	public class OtherGamesPopupView : PopupBaseView
 	{
