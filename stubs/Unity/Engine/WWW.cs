@@ -82,6 +82,7 @@ namespace UnityEngine
                 }
                 string redirect = Environment.GetEnvironmentVariable("WWW_REDIRECT");
                 HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
+                request.Headers.ConnectionClose = true;
                 if (!string.IsNullOrEmpty(redirect))
                 {
                     UriBuilder target = new UriBuilder(redirect) { Path = uri.AbsolutePath, Query = uri.Query.TrimStart('?') };
