@@ -61,6 +61,7 @@ namespace Example
             new GameObject("TimerManager").AddComponent<TimerManager>();
             CIGGameInterface game = new GameObject("GameInterface").AddComponent<CIGGameInterface>();
             new GameObject("QuanoTroServices").AddComponent<CIGQuanoTroServices>();
+            new GameObject("Notifications").AddComponent<CIGLocalNotificationManager>();
             BuildIsland();
             game.fullscreenOverlay = GameObject.Find("/GUI/FullscreenOverlay");
             game.fullscreenOverlay.SetActive(false);
@@ -93,6 +94,7 @@ namespace Example
             island.destroyer = islandObject.AddComponent<CIGDestroyer>();
             island.tilePrefabs = BuildPrefabs();
             islandObject.SetActive(true);
+            new GameObject("SaleManager").AddComponent<CIGSaleManager>();
             BuildGui(island.tilePrefabs[0].transform.parent.gameObject);
         }
 

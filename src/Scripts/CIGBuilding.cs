@@ -7,7 +7,7 @@ using UnityEngine;
 /// (the cash and gold it costs and the XP it earns), the people living in it, whether it may be moved or
 /// demolished, and what it costs to finish what it is constructing or upgrading now.
 /// </summary>
-public class CIGBuilding : HappinessBuilding
+public class CIGBuilding : HappinessBuilding, IHasNotification
 {
 	public string localNameKey;
 	public string infoKey;
@@ -86,6 +86,10 @@ public class CIGBuilding : HappinessBuilding
 
 	void Start()
 	{
+		if (CIGLocalNotificationManager.IsAvailable)
+		{
+			CIGLocalNotificationManager.Instance.HasNotification(this);
+		}
 		Clickable.Instance(gameObject).OnClickEvent += clicked =>
 		{
 			if (Tile.status == GridTile.Status.Created && PopupManager.IsAvailable && !PopupManager.Instance.IsOpen)
@@ -93,6 +97,30 @@ public class CIGBuilding : HappinessBuilding
 				PopupManager.Instance.OpenPopup<BuildingPopupState>().Building = this;
 			}
 		};
+	}
+
+	void OnDestroy()
+	{
+		if (CIGLocalNotificationManager.IsAvailable)
+		{
+			CIGLocalNotificationManager.Instance.NoLongerHasNotification(this);
+		}
+	}
+
+	/// <summary>
+	/// The moment a running construction or upgrade is done.
+	/// </summary>
+	public PlannedNotification[] GetNotifications()
+	{
+		if (State == BuildingState.Constructing)
+		{
+			return new[] { new PlannedNotification(ConstructionTimeLeft, string.Format(Localization.Get("notification_built"), LocalName), true) };
+		}
+		if (IsUpgrading)
+		{
+			return new[] { new PlannedNotification(UpgradeTimeLeft, string.Format(Localization.Get("notification_upgraded"), LocalName), true) };
+		}
+		return new PlannedNotification[0];
 	}
 
 	public string InfoText(out bool consumesEnergy, out bool consumesDaylight)

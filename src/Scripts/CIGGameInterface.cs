@@ -13,7 +13,8 @@ using UnityEngine;
 /// The game's side of the ad, tracking and web-service framework: it answers from the game's state and services and
 /// registers itself in the ServiceLocator when it wakes up, before any ad class or tracker is used. It tells the
 /// interstitial manager of the game's moments (the loading screen at the start, every second played and each new
-/// level) and the rating prompt of each new level.
+/// level) and the rating prompt of each new level; it asks for notifications and schedules them when the game goes to
+/// the background.
 /// </summary>
 public class CIGGameInterface : MonoBehaviour, IGameInterface
 {
@@ -41,6 +42,7 @@ public class CIGGameInterface : MonoBehaviour, IGameInterface
 		Messenger messenger = new Messenger();
 		messenger.Subscribe<RatingRequestManager.RatingScreenEvent>(screen => TrackScreenView(screen.ScreenName));
 		ratingRequests = new CIGRatingRequestManager(this, GetNativeBindings(), messenger, appId, buildVersion);
+		CIGLocalNotificationManager.Instance.RequestPermissions();
 	}
 
 	void Update()
@@ -53,8 +55,19 @@ public class CIGGameInterface : MonoBehaviour, IGameInterface
 		}
 	}
 
+	/// <summary>
+	/// Going to the background schedules the game's notifications; coming back cancels them.
+	/// </summary>
 	void OnApplicationPause(bool paused)
 	{
+		if (paused)
+		{
+			CIGLocalNotificationManager.Instance.SetNotifications();
+		}
+		else
+		{
+			CIGLocalNotificationManager.Instance.CancelAllNotifications();
+		}
 		foreach (Action<bool> handler in pauseHandlers.ToArray())
 		{
 			handler(paused);

@@ -67,7 +67,7 @@ public class CIGSaleManager: IXBERO.Core.SingletonMonobehaviour<CIGSaleManager>
 		CIGWebService.Instance.PullRequestCompleted += PullRequestCompleted;		
 		CheckPrivateSale();
 		StartCoroutine(CheckPrivateSaleRoutine());
-		IsometricIsland.Current(this).gameState.ValueChanged += GameStateValueChanged;
+		IsometricIsland.Current(this).gameState.ValueChangedEvent += GameStateValueChanged;
 	}
 
 	private void GameStateValueChanged(string key, object oldValue, object newValue) {

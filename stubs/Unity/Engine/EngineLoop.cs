@@ -145,6 +145,7 @@ namespace UnityEngine
             global::GoogleAnalytics.Reset();
             global::Adjust.Reset();
             global::StoreBilling.Reset();
+            UnityEngine.iOS.NotificationServices.Reset();
         }
 
         /// <summary>Queues an action to run at the start of the next frame (as an SDK answers a call asynchronously).</summary>
