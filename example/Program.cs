@@ -1,10 +1,12 @@
 // The start: does the host's part, as the Unity player would, and no more. It starts the stand-in game server
 // (unless WWW_REDIRECT already names one) and points the WWW stand-in at it, builds the objects that the
 // game's scenes hold, in code, then steps the frame loop for the frames or seconds given on the command line
-// (--frames N or --seconds S; two seconds by default), the game's Debug output going to the console, and
-// tells the scripts that the application quits, as the player does.
+// (--frames N or --seconds S; five seconds by default) in real time, as the player does, the game's Debug output
+// going to the console, and tells the scripts that the application quits.
 using System;
+using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using System.Reflection;
 using IXBERO.Core;
 using IXBERO.Scheduling;
@@ -12,6 +14,7 @@ using CrossSelling.UI.GameList;
 using IXBERO.Promo;
 using LanvoRix;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace Example
 {
@@ -21,7 +24,7 @@ namespace Example
 
         public static int Main(string[] args)
         {
-            int frames = Mathf.RoundToInt(2f / FrameTime);
+            int frames = Mathf.RoundToInt(5f / FrameTime);
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 float value = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
@@ -45,9 +48,15 @@ namespace Example
                 Environment.SetEnvironmentVariable("WWW_REDIRECT", GameServer.Server.Start(0).Url);
             }
             BuildScene();
+            Stopwatch clock = Stopwatch.StartNew();
             for (int frame = 0; frame < frames; frame++)
             {
                 EngineLoop.Step(FrameTime);
+                int ahead = (int)((frame + 1) * FrameTime * 1000f - clock.ElapsedMilliseconds);
+                if (ahead > 0)
+                {
+                    Thread.Sleep(ahead);
+                }
             }
             EngineLoop.Broadcast("OnApplicationQuit", null);
             Debug.Log(string.Format(CultureInfo.InvariantCulture, "Ran {0} frames, {1:F1} s of game time.", Time.frameCount, Time.time));
@@ -57,9 +66,11 @@ namespace Example
         /// <summary>Builds the objects that the game's scenes hold.</summary>
         public static void BuildScene()
         {
-            new GameObject("Scheduler").AddComponent<Scheduler>();
-            new GameObject("TimerManager").AddComponent<TimerManager>();
-            CIGGameInterface game = new GameObject("GameInterface").AddComponent<CIGGameInterface>();
+            GameObject start = new GameObject("Game");
+            start.AddComponent<Scheduler>();
+            start.AddComponent<TimerManager>();
+            CIGGameInterface game = start.AddComponent<CIGGameInterface>();
+            start.AddComponent<CIGGameStart>();
             new GameObject("QuanoTroServices").AddComponent<CIGQuanoTroServices>();
             new GameObject("Notifications").AddComponent<CIGLocalNotificationManager>();
             BuildIsland();
@@ -67,12 +78,18 @@ namespace Example
             game.fullscreenOverlay.SetActive(false);
         }
 
-        /// <summary>The island: its camera, a 40 x 40 grid with its overlay, the input that pans, zooms and taps it, its
+        /// <summary>The island: the water around it, its camera, a 40 x 40 grid with its overlay, the input that pans, zooms and taps it, its
         /// game state, land, achievements, builder and destroyer, the prefabs of what can be built, and the HUD.</summary>
         static void BuildIsland()
         {
             new GameObject("Variables").AddComponent<CIGVariables>();
             new GameObject("WebService").AddComponent<CIGWebService>();
+            GameObject water = new GameObject("Water");
+            water.transform.position = new Vector3(-290f, 270f, 50f);
+            water.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(580, 580), new Rect(0, 0, 580, 580), new Vector2(0.5f, 0.5f), 1f);
+            WaterTiler tiler = water.AddComponent<WaterTiler>();
+            tiler.tilesX = 2;
+            tiler.tilesY = 2;
             Camera camera = new GameObject("IslandCamera").AddComponent<Camera>();
             camera.transform.position = new Vector3(0f, -20f, -100f);
 
@@ -195,9 +212,9 @@ namespace Example
             State<OtherGamesPopupState>(gui, "OtherGamesPopup", View<OtherGamesPopupView>(gui)).itemPrefab = Prefab<FullOtherGameItemNGUI>(prefabs).gameObject;
             State<PromoPopupState>(gui, "PromoPopup", View<PromoPopupView>(gui));
             Widget<UIWidget>(machine, "FullscreenOverlay");
-            CIGCrossSelling crossSelling = Wire(Widget<CIGCrossSelling>(machine, "CrossSelling"));
-            Set(crossSelling.gameList.GetComponentInChildren<GameListViewController>(true), "OtherGamePrefab", Prefab<FullOtherGameItem>(prefabs).gameObject);
-            Set(crossSelling.loadingScreen, "otherGamePrefab", Prefab<MoreGamesIcon>(prefabs).gameObject);
+            CIGGameStart start = Wire(GameObject.Find("/Game").GetComponent<CIGGameStart>());
+            Set(start.gameList.GetComponentInChildren<GameListViewController>(true), "OtherGamePrefab", Prefab<FullOtherGameItem>(prefabs).gameObject);
+            Set(start.loadingScreen, "otherGamePrefab", Prefab<MoreGamesIcon>(prefabs).gameObject);
             gui.SetActive(true);
         }
 

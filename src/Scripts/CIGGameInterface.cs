@@ -10,76 +10,24 @@ using LanvoRix.Tracking;
 using UnityEngine;
 
 /// <summary>
-/// The game's side of the ad, tracking and web-service framework: it answers from the game's state and services and
-/// registers itself in the ServiceLocator when it wakes up, before any ad class or tracker is used. It tells the
-/// interstitial manager of the game's moments (the loading screen at the start, every second played and each new
-/// level) and the rating prompt of each new level; it asks for notifications and schedules them when the game goes to
-/// the background.
+/// The game's side of the ad, tracking and web-service framework: it answers from the game's state and services.
+/// The game's start registers it in the ServiceLocator.
 /// </summary>
 public class CIGGameInterface : MonoBehaviour, IGameInterface
 {
 	private const string UserIdKey = "userId";
 
 	public GameObject fullscreenOverlay;
-	public string appId = "com.example.isocity";
-	public int buildVersion = 1;
 
 	private readonly List<Action<bool>> pauseHandlers = new List<Action<bool>>();
 	private List<ITracker> trackers;
 	private float volumeBeforeMute = 1f;
-	private float sessionSeconds;
-	private CIGRatingRequestManager ratingRequests;
 
-	void Awake()
-	{
-		ServiceLocator.RegistorServiceObject<IGameInterface>(this);
-	}
-
-	void Start()
-	{
-		DefaultInterstitialManager.Instance.OnLoadingScreen();
-		CIGGameState.Instance.ValueChangedEvent += OnGameStateChanged;
-		Messenger messenger = new Messenger();
-		messenger.Subscribe<RatingRequestManager.RatingScreenEvent>(screen => TrackScreenView(screen.ScreenName));
-		ratingRequests = new CIGRatingRequestManager(this, GetNativeBindings(), messenger, appId, buildVersion);
-		CIGLocalNotificationManager.Instance.RequestPermissions();
-	}
-
-	void Update()
-	{
-		int before = (int)sessionSeconds;
-		sessionSeconds += Time.unscaledDeltaTime;
-		if ((int)sessionSeconds > before)
-		{
-			DefaultInterstitialManager.Instance.OnSecondsPlayed((int)sessionSeconds);
-		}
-	}
-
-	/// <summary>
-	/// Going to the background schedules the game's notifications; coming back cancels them.
-	/// </summary>
 	void OnApplicationPause(bool paused)
 	{
-		if (paused)
-		{
-			CIGLocalNotificationManager.Instance.SetNotifications();
-		}
-		else
-		{
-			CIGLocalNotificationManager.Instance.CancelAllNotifications();
-		}
 		foreach (Action<bool> handler in pauseHandlers.ToArray())
 		{
 			handler(paused);
-		}
-	}
-
-	private void OnGameStateChanged(string key, object oldValue, object newValue)
-	{
-		if (key == CIGGameState.LevelKey)
-		{
-			DefaultInterstitialManager.Instance.OnLevelUp((int)newValue);
-			ratingRequests.NotifyInterestingEvent();
 		}
 	}
 

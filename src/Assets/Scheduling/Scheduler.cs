@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using IXBERO.Core;
 using UnityEngine;
 
 namespace IXBERO.Scheduling
@@ -9,7 +8,7 @@ namespace IXBERO.Scheduling
     /// <summary>
     /// Runs routines once a frame. A routine may yield null (the next frame), a double (the Timing.time to resume at),
     /// a nested IEnumerator, a Func&lt;bool&gt; (until it is true), an IYieldStatement, or a WWW or other
-    /// CustomYieldInstruction (until it is done). It registers itself in the ServiceLocator as Scheduler and IScheduler.
+    /// CustomYieldInstruction (until it is done).
     /// </summary>
     public class Scheduler : MonoBehaviour, IScheduler
     {
@@ -114,12 +113,6 @@ namespace IXBERO.Scheduling
         }
 
         private readonly List<Routine> _routines = new List<Routine>();
-
-        private void Awake()
-        {
-            ServiceLocator.RegistorServiceObject<Scheduler>(this);
-            ServiceLocator.RegistorServiceObject<IScheduler>(this);
-        }
 
         public void StartRoutine(IEnumerator routine)
         {

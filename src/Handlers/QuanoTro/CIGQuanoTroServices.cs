@@ -4,7 +4,7 @@ using IXBERO.Storage;
 using UnityEngine;
 
 /// <summary>
-/// The game's cloud services: player names, leaderboards, messages and friends, made with the game's id and build.
+/// The game's cloud services: player names, leaderboards (kept in sync), messages and friends, made with the game's id and build.
 /// </summary>
 public class CIGQuanoTroServices : IXBERO.Core.SingletonMonobehaviour<CIGQuanoTroServices> {
     private const string FriendsStorageKey = "friendsController";
@@ -28,7 +28,9 @@ public class CIGQuanoTroServices : IXBERO.Core.SingletonMonobehaviour<CIGQuanoTr
     protected override void Awake() {
         base.Awake();
         Playernames = new PlayernameController(quanoTroGameId, buildVersion, SystemInfo.deviceUniqueIdentifier);
-        Leaderboards = new LeaderboardController(Playernames, leaderboardName, RegionInfo.CurrentRegion.TwoLetterISORegionName, leaderboardTopSize, syncLeaderboardsEverySeconds, quanoTroGameId, buildVersion);
+        LeaderboardController leaderboards = new LeaderboardController(Playernames, leaderboardName, RegionInfo.CurrentRegion.TwoLetterISORegionName, leaderboardTopSize, syncLeaderboardsEverySeconds, quanoTroGameId, buildVersion);
+        leaderboards.StartLeaderboardSync();
+        Leaderboards = leaderboards;
         Messages = new MessageController(Playernames, quanoTroGameId, buildVersion);
         Friends = new FriendsController(Playernames, Storage.Get(StorageLifecycle.Forever).GetDictionary(FriendsStorageKey));
     }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: AndroidJavaClass and AndroidJavaException, the bridge to the app's Java classes.
-// This machine is a device without the app's Java classes, so making an AndroidJavaClass throws, as a device does
-// when the class is not in the build.
+// This machine is a device without the app's Java classes: a call on one throws, as a device does when the class is
+// not in the build.
 using System;
 
 namespace UnityEngine
@@ -17,11 +17,9 @@ namespace UnityEngine
     {
         readonly string className;
 
-        /// <summary>Throws AndroidJavaException: no Java class is on this device.</summary>
         public AndroidJavaClass(string className)
         {
             this.className = className;
-            throw NotFound(className);
         }
 
         static AndroidJavaException NotFound(string className)
@@ -29,6 +27,7 @@ namespace UnityEngine
             return new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
         }
 
+        /// <summary>Throws AndroidJavaException: the class is not on this device.</summary>
         public void CallStatic(string methodName, params object[] args)
         {
             throw NotFound(className);
