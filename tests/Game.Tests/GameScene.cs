@@ -4,7 +4,9 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Net.Http;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using IXBERO.Core;
 using IXBERO.Storage;
@@ -66,6 +68,15 @@ namespace Game.Tests
         }
 
         const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
+
+        /// <summary>Sends the stand-in server what the game's operators would set there: a JSON body to a path.</summary>
+        public static void Serve(string path, string json)
+        {
+            using (HttpClient client = new HttpClient())
+            {
+                Assert.True(client.PostAsync(server.Url + path, new StringContent(json, Encoding.UTF8, "application/json")).Result.IsSuccessStatusCode);
+            }
+        }
 
         public static void Frames(int count)
         {

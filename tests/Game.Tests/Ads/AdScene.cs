@@ -3,8 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Threading;
 using IXBERO.Cloud;
 using UnityEngine;
@@ -27,7 +25,7 @@ namespace Game.Tests.Ads
             }
             GameScene.Start();
             string body = Json.Encode(new Dictionary<string, object> { { "gameSettings", gameSettings } });
-            new HttpClient().PostAsync(Environment.GetEnvironmentVariable("WWW_REDIRECT") + "/webservice/settings?game=isocity", new StringContent(body, Encoding.UTF8, "application/json")).Wait();
+            GameScene.Serve("/webservice/settings?game=isocity", body);
             Until(() => CIGWebService.Instance.GameSettings != null);
             GameScene.Frames(1);
         }

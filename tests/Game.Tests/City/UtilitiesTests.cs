@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Text;
 using LanvoRix;
 using UnityEngine;
 using Xunit;
@@ -49,7 +47,7 @@ namespace Game.Tests.City
             foreach ((string succf, float factor) in new[] { ("50%", 0.5f), ("150%", 1.5f), ("90%", 1f) })
             {
                 string body = "{\"apiProperties\":{\"succf\":\"" + succf + "\"}}";
-                new HttpClient().PostAsync(Environment.GetEnvironmentVariable("WWW_REDIRECT") + "/webservice/settings?game=isocity", new StringContent(body, Encoding.UTF8, "application/json")).Wait();
+                GameScene.Serve("/webservice/settings?game=isocity", body);
                 bool pulled = false;
                 CIGWebService.Instance.PullRequestCompleted += () => pulled = true;
                 CIGWebService.Instance.ForcePullRequest();

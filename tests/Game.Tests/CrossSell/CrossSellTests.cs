@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using CrossSelling;
 using CrossSelling.UI.GameList;
 using IXBERO.Core;
@@ -29,9 +27,7 @@ namespace Game.Tests.CrossSell
         /// <summary>Serves this list of games on the cross-sell server.</summary>
         static void Serve(params string[] games)
         {
-            string list = "[" + string.Join(",", games) + "]";
-            HttpResponseMessage set = new HttpClient().PostAsync(Environment.GetEnvironmentVariable("WWW_REDIRECT") + "/crossselling/com.example.isocity.json", new StringContent(list, Encoding.UTF8, "application/json")).Result;
-            Assert.True(set.IsSuccessStatusCode);
+            GameScene.Serve("/crossselling/com.example.isocity.json", "[" + string.Join(",", games) + "]");
         }
 
         /// <summary>Serves this list of games and starts the game, until its list and icons are in.</summary>

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using IXBERO.Cloud;
 using LanvoRix;
 using LanvoRix.Ads;
@@ -114,7 +112,7 @@ namespace Game.Tests.Popups
         {
             GameScene.Start();
             string body = "{\"eventToken\":\"" + Guid.NewGuid().ToString("N") + "\"}";
-            new HttpClient().PostAsync(Environment.GetEnvironmentVariable("WWW_REDIRECT") + "/webservice/settings?game=isocity", new StringContent(body, Encoding.UTF8, "application/json")).Wait();
+            GameScene.Serve("/webservice/settings?game=isocity", body);
             Ads.AdScene.Until(() => CIGWebService.Instance.GameSettings != null);
             EngineLoop.Run(61f, 1f);
             CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 100m));

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Threading;
 using IXBERO.Storage;
 using LanvoRix;
@@ -31,7 +29,7 @@ namespace Game.Tests.Sales
 
         static void ServeSettings(string json)
         {
-            new HttpClient().PostAsync(Environment.GetEnvironmentVariable("WWW_REDIRECT") + "/webservice/settings?game=isocity", new StringContent(json, Encoding.UTF8, "application/json")).Wait();
+            GameScene.Serve("/webservice/settings?game=isocity", json);
         }
 
         [Fact]
