@@ -34,6 +34,7 @@ public class CityIsland : IsometricIsland {
 			}
 		}
 		storage.OnSync += SaveTiles;
+		GetComponent<IslandInput>().SetInitialCameraBounds();
 		Debug.Log("Island ready: " + grid.Size.u + " x " + grid.Size.v + " cells, " + grid.GetComponentsInChildren<GridTile>().Length + " tiles");
 	}
 

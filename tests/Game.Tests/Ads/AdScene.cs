@@ -16,7 +16,7 @@ namespace Game.Tests.Ads
             Dictionary<string, object> gameSettings = new Dictionary<string, object>
             {
                 { "level_interstitial_minutes", "0" }, { "level_interstitial_amount", "2" }, { "start_interstitial_minutes", "0" },
-                { "start_interstitial_sessions", "50" }, { "ingame_interstitial_seconds_to_first", "3" }, { "ingame_interstitial_interval", "5" },
+                { "start_interstitial_sessions", "50" }, { "ingame_interstitial_seconds_to_first", "1000" }, { "ingame_interstitial_interval", "1000" },
                 { "max_interstitials_per_session", "100" }, { "loadingscreen_minutes", "0" }, { "is_paying_user", "false" }
             };
             foreach ((string key, string value) in settings)

@@ -47,21 +47,21 @@ namespace Game.Tests.Ads
         [Fact]
         public void Play_time_shows_one_after_the_first_wait_then_one_every_interval()
         {
-            AdScene.Start();
-            RunUntil(2.8f);
+            AdScene.Start(("ingame_interstitial_seconds_to_first", "30"), ("ingame_interstitial_interval", "50"));
+            RunUntil(29.5f);
             Assert.Equal(0, AdMob.interstitialsShown);
-            RunUntil(3.3f);
+            RunUntil(30.5f);
             Assert.Equal(1, AdMob.interstitialsShown);
-            RunUntil(7.8f);
+            RunUntil(79.5f);
             Assert.Equal(1, AdMob.interstitialsShown);
-            RunUntil(8.3f);
+            RunUntil(80.5f);
             Assert.Equal(2, AdMob.interstitialsShown);
         }
 
         [Fact]
         public void Every_second_session_starts_with_a_loading_screen_interstitial()
         {
-            AdScene.Start(("ingame_interstitial_seconds_to_first", "1000"));
+            AdScene.Start();
             int[] shown = new int[4];
             for (int session = 1; session < 4; session++)
             {

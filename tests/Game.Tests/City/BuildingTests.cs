@@ -13,6 +13,7 @@ namespace Game.Tests.City
         public void A_bought_building_is_dragged_placed_paid_for_and_constructed_or_sped_up()
         {
             GameScene.Start();
+            GameScene.Frames(1);
             CityIsland island = CityScene.Island;
             island.StartBuilding(CityScene.Prefab("House"));
             CIGBuilder builder = island.builder;
@@ -87,6 +88,7 @@ namespace Game.Tests.City
         public void In_road_mode_taps_add_and_remove_roads_and_in_destroy_mode_taps_demolish()
         {
             GameScene.Start();
+            GameScene.Frames(1);
             CityIsland island = CityScene.Island;
             island.StartBuilding(CityScene.Prefab("House"));
             GridIndex houseAt = island.builder.currentTile.index;

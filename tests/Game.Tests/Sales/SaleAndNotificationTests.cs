@@ -18,8 +18,16 @@ namespace Game.Tests.Sales
         {
             GameScene.Start();
             changes.Clear();
-            GameScene.Frames(1);
             CIGSaleManager.Instance.SaleChanged += (oldSale, newSale) => changes.Add(string.Join(",", new[] { newSale.Private ? "private" : null, newSale.Cash ? "cash" : null, newSale.Gold ? "gold" : null, newSale.Expansions ? "expansions" : null }.Where(t => t != null)));
+            Ads.AdScene.Until(() => CIGWebService.Instance.GameSettings != null);
+            GameScene.Frames(1);
+            changes.Clear();
+        }
+
+        /// <summary>The end of the private sale as the sale manager keeps it with the game.</summary>
+        static DateTime PrivateSaleEnd()
+        {
+            return new DateTime((long)Storage.Get(StorageLifecycle.Game).GetDictionary("SaleManager")["PrivateSaleExpiration"], DateTimeKind.Utc);
         }
 
         static void ReachLevel(int level)
@@ -45,9 +53,10 @@ namespace Game.Tests.Sales
             Assert.False(CIGSaleManager.Instance.CurrentSale.Private);
             StartWithSales();
             ReachLevel(12);
+            GameScene.Frames(1);
             CIGSaleManager.Sale sale = CIGSaleManager.Instance.CurrentSale;
             Assert.True(sale.Private && sale.Cash && sale.Gold);
-            Assert.InRange((sale.Expiration - DateTime.UtcNow).TotalHours, 35.9, 36);
+            Assert.InRange((PrivateSaleEnd() - DateTime.UtcNow).TotalHours, 35.9, 36);
             Assert.Equal(new[] { "private,cash,gold" }, changes);
 
             GameScene.Restart();
@@ -73,13 +82,15 @@ namespace Game.Tests.Sales
             Assert.False(CIGSaleManager.Instance.CurrentSale.Private);
 
             ReachLevel(14);
+            GameScene.Frames(1);
             Assert.True(CIGSaleManager.Instance.CurrentSale.Private);
-            Assert.InRange((CIGSaleManager.Instance.CurrentSale.Expiration - DateTime.UtcNow).TotalHours, 1.9, 2);
+            Assert.InRange((PrivateSaleEnd() - DateTime.UtcNow).TotalHours, 1.9, 2);
         }
 
         static void StartWithSalesAfterRestart()
         {
             changes.Clear();
+            Ads.AdScene.Until(() => CIGWebService.Instance.GameSettings != null);
             GameScene.Frames(1);
         }
 
@@ -88,7 +99,6 @@ namespace Game.Tests.Sales
         {
             ServeSettings("{\"sale\":\"cash,expansions\",\"saleExpiry\":\"" + DateTime.UtcNow.AddSeconds(2).ToString("yyyy-MM-ddTHH:mm:ssZ") + "\"}");
             StartWithSales();
-            Ads.AdScene.Until(() => changes.Count > 0);
             CIGSaleManager.Sale sale = CIGSaleManager.Instance.CurrentSale;
             Assert.True(sale.Cash && sale.Expansions && !sale.Gold);
 

@@ -8,7 +8,8 @@ using UnityEngine;
 namespace IXBERO.Storage.Web {
     /// <summary>
     /// A named cache of downloads, kept in files under Application.persistentDataPath. Its index (URL, file and
-    /// expiry) is saved by StoreIndex and read back the first time the cache is asked for.
+    /// expiry) is saved by StoreIndex and read back the first time the cache is asked for. A stored copy is replaced
+    /// whole, so that a read of it never sees half of it.
     /// </summary>
     public class WWWCache {
         private const string IndexFile = "index.txt";
@@ -49,8 +50,10 @@ namespace IXBERO.Storage.Web {
 
         public void StoreInCache(WWW www, TimeSpan expireAfter) {
             string file = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(www.url)));
-            File.WriteAllBytes(Path.Combine(folder, file), www.bytes);
-            items[www.url] = new WWWCacheItem(Path.Combine(folder, file), DateTime.UtcNow + expireAfter);
+            string path = Path.Combine(folder, file);
+            File.WriteAllBytes(path + ".tmp", www.bytes);
+            File.Move(path + ".tmp", path, true);
+            items[www.url] = new WWWCacheItem(path, DateTime.UtcNow + expireAfter);
         }
 
         public void StoreIndex() {
