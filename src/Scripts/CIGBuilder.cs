@@ -235,11 +235,12 @@ public class CIGBuilder : MonoBehaviour
 		shownCells.Clear();
 		if (isBuilding)
 		{
+			Color color = Fits(currentTile, currentTile.index) ? FreeColor : TakenColor;
 			foreach (GridIndex cell in Footprint(currentTile, currentTile.index))
 			{
 				if (Island.grid[cell] != null)
 				{
-					overlay.SetColor(cell, Fits(currentTile, currentTile.index) ? FreeColor : TakenColor);
+					overlay.SetColor(cell, color);
 					shownCells.Add(cell);
 				}
 			}

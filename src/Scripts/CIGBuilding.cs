@@ -62,7 +62,10 @@ public class CIGBuilding : HappinessBuilding, IHasNotification
 		get { return State == BuildingState.Normal && !Activated; }
 	}
 
-	private double TimeLeft
+	/// <summary>
+	/// The seconds left of the construction or upgrade running now.
+	/// </summary>
+	public double TimeLeft
 	{
 		get { return Math.Max(ConstructionTimeLeft, UpgradeTimeLeft); }
 	}

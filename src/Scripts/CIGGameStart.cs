@@ -39,6 +39,7 @@ public class CIGGameStart : MonoBehaviour
 	IEnumerator Start()
 	{
 		IGameInterface game = GetComponent<CIGGameInterface>();
+		INativeBindings bindings = game.GetNativeBindings();
 		ApplovinHelper.InitializeSdk();
 		DefaultInterstitialManager.Instance.OnLoadingScreen();
 		DefaultBannerManager banners = DefaultBannerManager.Instance;
@@ -46,11 +47,10 @@ public class CIGGameStart : MonoBehaviour
 		CIGGameState.Instance.ValueChangedEvent += OnGameStateChanged;
 		Messenger messenger = new Messenger();
 		messenger.Subscribe<RatingRequestManager.RatingScreenEvent>(screen => game.TrackScreenView(screen.ScreenName));
-		ratingRequests = new CIGRatingRequestManager(this, game.GetNativeBindings(), messenger, appId, buildVersion);
+		ratingRequests = new CIGRatingRequestManager(this, bindings, messenger, appId, buildVersion);
 		CIGLocalNotificationManager.Instance.RequestPermissions();
 		CIGWebService.Instance.PullRequestCompleted += () => Debug.Log("Web service pull done; sale: " + CIGSaleManager.Instance.CurrentSale);
 
-		INativeBindings bindings = game.GetNativeBindings();
 		CrossSellLoader loader = new CrossSellLoader(ServiceLocator.Find<IScheduler>(), appId, crossSellUrl, bindings.IsAppInstalled, bindings.OpenAppInStore);
 		loader.IconsLoaded += (sender, e) => Debug.Log("Cross-sell list loaded: " + e.Items.Count + " games");
 		crossSell = new CIGCrossSellManager(ServiceLocator.Find<Scheduler>(), loader, CIGGameState.Instance, FindObjectOfType<CIGTutorialManager>());

@@ -83,7 +83,7 @@ public class BuildingPopupState : PopupBaseState
 		{
 			if (spent)
 			{
-				speeding.SpeedUp(Math.Max(speeding.ConstructionTimeLeft, speeding.UpgradeTimeLeft));
+				speeding.SpeedUp(speeding.TimeLeft);
 			}
 		});
 		ClosePopup();
