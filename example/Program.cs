@@ -145,7 +145,9 @@ namespace Example
             GameObject tile = new GameObject(name);
             tile.transform.SetParent(holder.transform);
             tile.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(200 * sizeU, 100 * sizeV), new Rect(0, 0, 200 * sizeU, 100 * sizeV), new Vector2(0.5f, 0f), 100f);
-            tile.AddComponent<BoxCollider2D>().size = new Vector2(sizeU, sizeV * 0.5f);
+            BoxCollider2D footprint = tile.AddComponent<BoxCollider2D>();
+            footprint.size = new Vector2(sizeU, sizeV * 0.5f);
+            footprint.offset = new Vector2((sizeV - sizeU) / 2f, (sizeU + sizeV) / 4f);
             GridTile gridTile = tile.AddComponent<GridTile>();
             gridTile.gridSizeU = sizeU;
             gridTile.gridSizeV = sizeV;
@@ -197,7 +199,14 @@ namespace Example
             LeaderboardsPopupView leaderboards = View<LeaderboardsPopupView>(gui);
             leaderboards.recyclerView.itemPrefab = Prefab<LeaderboardItem>(prefabs).gameObject;
             State<LeaderboardsPopupState>(gui, "LeaderboardsPopup", leaderboards);
-            State<LevelUpPopupState>(gui, "LevelUpPopup", View<LevelUpPopupView>(gui));
+            LevelUpPopupView levelUp = View<LevelUpPopupView>(gui);
+            for (int i = 1; i <= 2; i++)
+            {
+                Transform building = Widget<Transform>(levelUp.Grid, "Building" + i);
+                levelUp.transform.Find("BuildingIcon" + i).SetParent(building);
+                levelUp.transform.Find("BuildingLabel" + i).SetParent(building);
+            }
+            State<LevelUpPopupState>(gui, "LevelUpPopup", levelUp);
             MoreCashGoldPopupState moreCurrency = State<MoreCashGoldPopupState>(gui, "MoreCashGoldPopup", null);
             moreCurrency.view = Wire(Widget<MoreCashGoldPopupView>(machine, "MoreCashGoldPopupView"));
             moreCurrency.view.gameObject.SetActive(false);

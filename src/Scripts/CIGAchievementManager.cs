@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// The island's achievements, one per AchievementType, sorted with the active ones first, the nearest to
-/// their goal leading.
+/// their goal leading. One that reaches its goal asks for its popup, unless that was shown already.
 /// </summary>
 public class CIGAchievementManager : MonoBehaviour
 {
@@ -73,6 +73,10 @@ public class CIGAchievementManager : MonoBehaviour
 		if (wasActive != achievement.IsActive && AchievementsActiveChanged != null)
 		{
 			AchievementsActiveChanged(new[] { achievement });
+		}
+		if (wasActive && !achievement.IsActive && !achievement.Shown && PopupManager.IsAvailable)
+		{
+			PopupManager.Instance.RequestPopup<AchievementPopupState>(popup => popup.Achievement = achievement.Type);
 		}
 	}
 }

@@ -97,9 +97,17 @@ public class CIGBuilding : HappinessBuilding, IHasNotification
 		{
 			if (Tile.status == GridTile.Status.Created && PopupManager.IsAvailable && !PopupManager.Instance.IsOpen)
 			{
-				PopupManager.Instance.OpenPopup<BuildingPopupState>().Building = this;
+				OpenPopup();
 			}
 		};
+	}
+
+	/// <summary>
+	/// What a tap on the building opens: its building popup.
+	/// </summary>
+	protected virtual void OpenPopup()
+	{
+		PopupManager.Instance.OpenPopup<BuildingPopupState>().Building = this;
 	}
 
 	void OnDestroy()

@@ -37,6 +37,20 @@ public class CIGCurrencyExchangeOffice : CIGBuilding
 	}
 
 	/// <summary>
+	/// A tap on a working office opens its deals, then its building popup; on one still being built, the building popup.
+	/// </summary>
+	protected override void OpenPopup()
+	{
+		if (!Activated)
+		{
+			base.OpenPopup();
+			return;
+		}
+		PopupManager.Instance.OpenPopup<CurrencyExchangeOfficePopupState>().LoadDeals(deals);
+		PopupManager.Instance.RequestPopup<BuildingPopupState>(popup => popup.Building = this);
+	}
+
+	/// <summary>
 	/// Spends the deal's gold for its cash, when the deal is open and the gold is there.
 	/// </summary>
 	public bool Exchange(ExchangeDeal deal)

@@ -6,7 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// The island's land in square blocks of cells: some are open from the start, the others are bought one by one,
-/// each next one costing more (CIGVariables' factor for expansion costs).
+/// each next one costing more (CIGVariables' factor for expansion costs). Each locked block has a blank sign over its
+/// land whose tap offers the block for sale; it goes when the block is bought.
 /// </summary>
 public class CIGExpansions : MonoBehaviour
 {
@@ -46,6 +47,8 @@ public class CIGExpansions : MonoBehaviour
 	public int baseCashPrice = 5000;
 	public int startBlocks = 2;
 
+	private readonly Dictionary<string, GameObject> signs = new Dictionary<string, GameObject>();
+
 	private List<object> Bought
 	{
 		get
@@ -57,6 +60,48 @@ public class CIGExpansions : MonoBehaviour
 			}
 			return (List<object>)saved["bought"];
 		}
+	}
+
+	void Start()
+	{
+		Grid grid = IsometricIsland.Current(this).grid;
+		for (int u = 0; u * blockSize < grid.sizeU; u++)
+		{
+			for (int v = 0; v * blockSize < grid.sizeV; v++)
+			{
+				ExpansionBlock block = new ExpansionBlock(this, u, v);
+				if (!block.Unlocked)
+				{
+					signs[u + "," + v] = Sign(grid, block);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// A blank sign over the block's land, with a collider inside its diamond; a tap opens the block's buy popup.
+	/// </summary>
+	private GameObject Sign(Grid grid, ExpansionBlock block)
+	{
+		GameObject sign = new GameObject("Expansion " + block.U + "," + block.V);
+		sign.transform.SetParent(transform);
+		GridPoint middle;
+		middle.u = (block.U + 0.5f) * blockSize;
+		middle.v = (block.V + 0.5f) * blockSize;
+		Vector3 position = grid.transform.position + (Vector3)grid.GetPositionForGridPoint(middle);
+		position.z = grid.GetZForGridPoint(middle);
+		sign.transform.position = position;
+		Vector2 size = grid.elementSize * blockSize;
+		sign.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D((int)(size.x * 100f), (int)(size.y * 100f)), new Rect(0f, 0f, size.x * 100f, size.y * 100f), new Vector2(0.5f, 0.5f), 100f);
+		sign.AddComponent<BoxCollider2D>().size = size * 0.5f;
+		Clickable.Instance(sign).OnClickEvent += clicked =>
+		{
+			if (PopupManager.IsAvailable && !PopupManager.Instance.IsOpen)
+			{
+				PopupManager.Instance.OpenPopup<BuyExpansionPopupState>().Block = block;
+			}
+		};
+		return sign;
 	}
 
 	public ExpansionBlock BlockAt(GridIndex cell)
@@ -79,6 +124,12 @@ public class CIGExpansions : MonoBehaviour
 		if (!block.Unlocked)
 		{
 			Bought.Add(block.U + "," + block.V);
+		}
+		GameObject sign;
+		if (signs.TryGetValue(block.U + "," + block.V, out sign))
+		{
+			signs.Remove(block.U + "," + block.V);
+			Destroy(sign);
 		}
 	}
 }

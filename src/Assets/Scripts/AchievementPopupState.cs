@@ -45,7 +45,6 @@ public class AchievementPopupState : PopupBaseState {
 	public void PlayVideo() {
 		ClosePopup();
 
-		achievements.RegisterVideoWatchedEvent();
 		Singleton<LanvoRix.Ads.DefaultVideoManager>.Instance.ShowVideo();
 	}
 

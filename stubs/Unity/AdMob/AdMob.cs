@@ -157,10 +157,6 @@ namespace Prime31
         {
             bannerRequest++;
             bannerShowing = false;
-            interstitialReceivedAdEvent = null;
-            interstitialFailedToReceiveAdEvent = null;
-            receivedAdEvent = null;
-            failedToReceiveAdEvent = null;
         }
 
         #endregion

@@ -89,6 +89,8 @@ namespace Game.Tests.Ads
             Assert.True(AdMob.bannerShowing);
             DefaultBannerManager.Instance.HideBanner();
             Assert.False(AdMob.bannerShowing);
+            ReachLevel(2);
+            Assert.Equal(1, AdMob.interstitialsShown);
         }
 
         [Fact]

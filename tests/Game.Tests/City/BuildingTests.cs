@@ -23,7 +23,8 @@ namespace Game.Tests.City
             Assert.Equal(CIGBuilder.FreeColor, island.grid.GetComponent<GridOverlay>().GetColor(start));
 
             GridIndex target = new GridIndex(start.u - 3, start.v - 2);
-            CityScene.Drag(CityScene.Screen(preview.transform.position), CityScene.Screen(preview.transform.position + (Vector3)(island.grid[target].Origin - island.grid[start].Origin)));
+            Vector3 body = preview.GetComponent<BoxCollider2D>().bounds.center;
+            CityScene.Drag(CityScene.Screen(body), CityScene.Screen(body + (Vector3)(island.grid[target].Origin - island.grid[start].Origin)));
             Assert.Equal(target, preview.index);
             Assert.Equal(GridOverlay.TransparentColor, island.grid.GetComponent<GridOverlay>().GetColor(start));
 

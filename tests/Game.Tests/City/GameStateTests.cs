@@ -69,6 +69,29 @@ namespace Game.Tests.City
         }
 
         [Fact]
+        public void A_tap_on_a_locked_block_offers_it_for_sale_and_a_bought_block_keeps_no_sign_after_a_restart()
+        {
+            GameScene.Start();
+            GameScene.Frames(1);
+            CityScene.State.EarnCurrencies(new Currencies("Cash", 10000m));
+            Vector3 middle = CityScene.Island.grid.transform.position + (Vector3)CityScene.Island.grid.GetPositionForGridPoint(new GridPoint(new GridIndex(25, 5)));
+            CityScene.Island.GetComponent<IslandInput>().CenterViewOn((Vector2)middle, false);
+            CityScene.Tap(CityScene.Screen(middle));
+            Assert.IsType<BuyExpansionPopupState>(Popups.PopupScene.Manager.Top);
+            Popups.PopupScene.View<BuyExpansionPopupView>().OnBuyWithCashClicked();
+            GameScene.Frames(1);
+            Assert.True(CityScene.Island.GetComponent<CIGExpansions>().IsUnlocked(new GridIndex(25, 5)));
+            Assert.Equal(6000m, CityScene.State.GetValue("Cash", 0m));
+
+            GameScene.Restart();
+            GameScene.Frames(1);
+            CityScene.Island.GetComponent<IslandInput>().CenterViewOn((Vector2)middle, false);
+            CityScene.Tap(CityScene.Screen(middle));
+            Assert.False(Popups.PopupScene.Manager.IsOpen);
+            Assert.Equal(11, CityScene.Island.GetComponentsInChildren<Clickable>().Length);
+        }
+
+        [Fact]
         public void Achievements_keep_their_counts_sort_the_nearest_first_and_drop_out_when_reached()
         {
             GameScene.Start();

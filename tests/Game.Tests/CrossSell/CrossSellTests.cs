@@ -156,7 +156,7 @@ namespace Game.Tests.CrossSell
             SingleItemLoadingScreenController single = UnityEngine.Object.FindObjectOfType<SingleItemLoadingScreenController>();
             Ads.AdScene.Until(() => single.GetComponentInChildren<RawImage>(true).texture != null);
             Assert.Equal(64, single.GetComponentInChildren<RawImage>(true).texture.width);
-            Assert.Equal("MORE_GAMES_BUTTON_LABEL", single.GetComponentInChildren<Text>(true).text);
+            Assert.Equal("More games", single.GetComponentInChildren<Text>(true).text);
         }
 
         [Fact]

@@ -30,6 +30,53 @@ namespace Game.Tests.Popups
             Assert.Equal(house.GetComponent<SpriteRenderer>().sprite, view.BuildingSprite.sprite2D);
         }
 
+        static void TapOnScreen(Vector3 world)
+        {
+            GameObject.Find("/Island").GetComponent<IslandInput>().CenterViewOn((Vector2)world, false);
+            City.CityScene.Tap(City.CityScene.Screen(world));
+        }
+
+        [Fact]
+        public void A_tap_on_a_building_s_middle_opens_its_popup_and_one_on_the_cell_in_front_opens_nothing()
+        {
+            GameScene.Start();
+            GameScene.Frames(1);
+            CIGBuilding house = PopupScene.House();
+            Grid grid = house.Tile.grid;
+            GridIndex at = house.Tile.index;
+            TapOnScreen(grid.transform.position + (Vector3)grid[new GridIndex(at.u + 1, at.v + 1)].Origin + new Vector3(0f, 0.5f, 0f));
+            Assert.False(PopupScene.Manager.IsOpen);
+            TapOnScreen(grid.transform.position + (Vector3)grid.GetPositionForGridPoint(new GridPoint(at)));
+            Assert.Same(house, ((BuildingPopupState)PopupScene.Manager.Top).Building);
+        }
+
+        [Fact]
+        public void A_tap_on_a_working_exchange_office_opens_its_deals_then_its_building_popup()
+        {
+            GameScene.Start();
+            GameScene.Frames(1);
+            CityIsland island = City.CityScene.Island;
+            CIGGameState.Instance.EarnCurrencies(new Currencies("Cash", 1000m));
+            island.StartBuilding(City.CityScene.Prefab("ExchangeOffice"));
+            GridIndex at = island.builder.currentTile.index;
+            City.CityScene.ConfirmBar.OnOKButtonClicked();
+            CIGCurrencyExchangeOffice office = City.CityScene.At<CIGCurrencyExchangeOffice>(at);
+            Vector3 middle = office.GetComponent<BoxCollider2D>().bounds.center;
+            TapOnScreen(middle);
+            Assert.IsType<BuildingPopupState>(PopupScene.Manager.Top);
+            PopupScene.Manager.Top.ClosePopup();
+
+            island.StartSpeedup(60);
+            GameScene.Frames(1);
+            TapOnScreen(middle);
+            Assert.IsType<CurrencyExchangeOfficePopupState>(PopupScene.Manager.Top);
+            ExchangeButton[] deals = PopupScene.View<CurrencyExchangeOfficePopupView>().Grid.GetComponentsInChildren<ExchangeButton>();
+            Assert.Equal((2, true, false), (deals.Length, deals[0].button.isEnabled, deals[1].button.isEnabled));
+            deals[0].OnClick();
+            Assert.Equal((15500m, 9m), (CIGGameState.Instance.GetValue("Cash", 0m), CIGGameState.Instance.GetValue("Gold", 0m)));
+            Assert.Same(office, ((BuildingPopupState)PopupScene.Manager.Top).Building);
+        }
+
         [Fact]
         public void Upgrading_pays_the_next_level_and_gold_or_cash_finish_it_at_once()
         {

@@ -28,8 +28,9 @@ namespace Game.Tests.Popups
             PopupScene.Manager.OpenPopup<AchievementPopupState>().Achievement = CIGEnums.AchievementType.Expansions;
             Ads.AdScene.Until(() => Singleton<DefaultVideoManager>.Instance.VideoAvailable);
             view.OnPlayVideoClicked();
-            Assert.Equal(1, achievements.AchievementsByKey["WatchVideoAds"].Value);
             Assert.Equal(0f, AudioListener.volume);
+            Ads.AdScene.Until(() => AudioListener.volume == 1f);
+            Assert.Equal(1, achievements.AchievementsByKey["WatchVideoAds"].Value);
 
             PopupScene.Manager.OpenPopup<AchievementsListPopupState>();
             AchievementItem[] items = PopupScene.View<AchievementsListPopupView>().Grid.GetComponentsInChildren<AchievementItem>(true);
@@ -49,6 +50,7 @@ namespace Game.Tests.Popups
             CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 100m));
             Assert.IsType<LevelUpPopupState>(PopupScene.Manager.Top);
             Assert.Equal(("Level 2!", "Park"), (view.TitleLabel.text, view.BuildingLabel1.text));
+            Assert.True(view.gameObject.activeInHierarchy && view.BuildingIcon1.transform.parent.gameObject.activeSelf);
             Assert.False(view.BuildingIcon2.transform.parent.gameObject.activeSelf);
             view.OnCloseClicked();
 
@@ -58,6 +60,62 @@ namespace Game.Tests.Popups
             Assert.Equal("Level 4!", view.TitleLabel.text);
             Assert.Equal("1", view.CurrencyLabel.text);
             Assert.Equal(11m, CIGGameState.Instance.Balance.GetValue("Gold"));
+        }
+
+        [Fact]
+        public void Two_levels_from_one_gain_show_one_after_the_other_and_then_free_the_popups()
+        {
+            GameScene.Start();
+            GameScene.Frames(1);
+            LevelUpPopupView view = PopupScene.View<LevelUpPopupView>();
+            CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 300m));
+            PopupScene.Manager.Top.ClosePopup();
+            PopupScene.Manager.Top.ClosePopup();
+            CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 700m));
+            Assert.Equal(("Level 4!", 5), (view.TitleLabel.text, CIGGameState.Instance.Level));
+            PopupScene.Manager.Top.ClosePopup();
+            Assert.Equal(("Level 5!", "Trading Center"), (view.TitleLabel.text, view.BuildingLabel1.text));
+            PopupScene.Manager.Top.ClosePopup();
+            Assert.False(PopupScene.Manager.IsOpen);
+        }
+
+        [Fact]
+        public void Levels_reached_behind_another_popup_each_show_their_own_popup_and_pay_their_gold_once()
+        {
+            GameScene.Start();
+            GameScene.Frames(1);
+            LevelUpPopupView view = PopupScene.View<LevelUpPopupView>();
+            PopupScene.Manager.OpenPopup<LanguagePopupState>();
+            CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 600m));
+            PopupScene.Manager.Top.ClosePopup();
+            Assert.Equal(("Level 2!", "Park"), (view.TitleLabel.text, view.BuildingLabel1.text));
+            PopupScene.Manager.Top.ClosePopup();
+            Assert.Equal(("Level 3!", "Exchange Office"), (view.TitleLabel.text, view.BuildingLabel1.text));
+            PopupScene.Manager.Top.ClosePopup();
+            Assert.Equal(("Level 4!", "1"), (view.TitleLabel.text, view.CurrencyLabel.text));
+            PopupScene.Manager.Top.ClosePopup();
+            Assert.False(PopupScene.Manager.IsOpen);
+            Assert.Equal(11m, CIGGameState.Instance.GetValue("Gold", 0m));
+        }
+
+        [Fact]
+        public void Achievements_reached_together_show_their_popups_one_after_the_other_once_no_popup_is_up()
+        {
+            GameScene.Start();
+            GameScene.Frames(1);
+            CIGAchievementManager achievements = GameObject.Find("/Island").GetComponent<CIGAchievementManager>();
+            AchievementPopupView view = PopupScene.View<AchievementPopupView>();
+            PopupScene.Manager.OpenPopup<LanguagePopupState>();
+            achievements.Expansions.Add(5);
+            achievements.AchievementsByKey["Speedups"].Add(10);
+            Assert.IsType<LanguagePopupState>(PopupScene.Manager.Top);
+            PopupScene.Manager.Top.ClosePopup();
+            Assert.Equal(("Expansions", "5/5"), (view.titleLabel.text, view.progressLabel.text));
+            PopupScene.Manager.Top.ClosePopup();
+            Assert.Equal(("Speed-ups", "10/10"), (view.titleLabel.text, view.progressLabel.text));
+            PopupScene.Manager.Top.ClosePopup();
+            achievements.Expansions.Add(1);
+            Assert.False(PopupScene.Manager.IsOpen);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using IXBERO.Core;
@@ -5,13 +6,14 @@ using UnityEngine;
 
 /// <summary>
 /// Opens the popup states among the GUI's states: at once over the HUD and the popups already open (a stack), or
-/// in turn from a queue of requests, the next one when no popup is open and the queue is not suppressed. The back
-/// key dismisses the popup on top.
+/// in turn from a queue of requests, the next one when no popup is open and the queue is not suppressed, readied by
+/// its own request just before it opens. A popup counts as open while it enters. The back key dismisses the popup on
+/// top.
 /// </summary>
 public class PopupManager : SingletonMonobehaviour<PopupManager> {
 
 	private readonly List<PopupBaseState> open = new List<PopupBaseState>();
-	private readonly List<PopupBaseState> queue = new List<PopupBaseState>();
+	private readonly List<KeyValuePair<PopupBaseState, Action>> queue = new List<KeyValuePair<PopupBaseState, Action>>();
 
 	public bool SuppressQueue { get; set; }
 
@@ -36,19 +38,20 @@ public class PopupManager : SingletonMonobehaviour<PopupManager> {
 	public T OpenPopup<T>() where T : PopupBaseState
 	{
 		T popup = Find<T>();
-		popup.Enter(Top);
+		PopupBaseState top = Top;
 		open.Add(popup);
+		popup.Enter(top);
 		PopupBaseView.PopupCount = open.Count;
 		return popup;
 	}
 
 	/// <summary>
-	/// Queues the popup after the ones already requested.
+	/// Queues the popup after the ones already requested; prepare, when given, readies it just before it opens.
 	/// </summary>
-	public T RequestPopup<T>() where T : PopupBaseState
+	public T RequestPopup<T>(Action<T> prepare = null) where T : PopupBaseState
 	{
 		T popup = Find<T>();
-		queue.Add(popup);
+		queue.Add(new KeyValuePair<PopupBaseState, Action>(popup, prepare == null ? (Action)null : () => prepare(popup)));
 		ShowNext();
 		return popup;
 	}
@@ -59,7 +62,7 @@ public class PopupManager : SingletonMonobehaviour<PopupManager> {
 	public T RequestFirstPopup<T>() where T : PopupBaseState
 	{
 		T popup = Find<T>();
-		queue.Insert(0, popup);
+		queue.Insert(0, new KeyValuePair<PopupBaseState, Action>(popup, null));
 		ShowNext();
 		return popup;
 	}
@@ -86,10 +89,14 @@ public class PopupManager : SingletonMonobehaviour<PopupManager> {
 	{
 		if (open.Count == 0 && !SuppressQueue && queue.Count > 0)
 		{
-			PopupBaseState next = queue[0];
+			KeyValuePair<PopupBaseState, Action> next = queue[0];
 			queue.RemoveAt(0);
-			next.Enter(null);
-			open.Add(next);
+			open.Add(next.Key);
+			if (next.Value != null)
+			{
+				next.Value();
+			}
+			next.Key.Enter(null);
 			PopupBaseView.PopupCount = open.Count;
 		}
 	}

@@ -4,8 +4,8 @@ using LanvoRix;
 using UnityEngine;
 
 /// <summary>
-/// Shown when the player reaches a new level: the buildings that level unlocks, or, when it unlocks none, the gold
-/// it rewards.
+/// Shown when the player reaches a new level, once for each level reached: the buildings that level unlocks, or,
+/// when it unlocks none, the gold it rewards.
 /// </summary>
 public class LevelUpPopupState : PopupBaseState
 {
@@ -20,8 +20,8 @@ public class LevelUpPopupState : PopupBaseState
 		{
 			if (key == CIGGameState.LevelKey)
 			{
-				level = (int)newValue;
-				PopupManager.Instance.RequestPopup<LevelUpPopupState>();
+				int reached = (int)newValue;
+				PopupManager.Instance.RequestPopup<LevelUpPopupState>(popup => popup.level = reached);
 			}
 		};
 	}
