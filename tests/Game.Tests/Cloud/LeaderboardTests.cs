@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json.Nodes;
 using IXBERO.Cloud;
 using IXBERO.Storage;
 using Xunit;
@@ -62,6 +64,45 @@ namespace Game.Tests.Cloud
             }
             Assert.True(boards.InGlobalTop);
             Assert.Equal(boards.GetGlobalTop().GetRank(boards.GetGlobalTop().Records.First(e => e.Sagid == players[2].Install)), boards.GlobalRank);
+        }
+
+        static HttpContent Json(object body)
+        {
+            return new StringContent(System.Text.Json.JsonSerializer.Serialize(body), Encoding.UTF8, "application/json");
+        }
+
+        /// <summary>Players on devices of their own, each sending the stand-in server a record of the level, as their games do.</summary>
+        static void OthersAtLevel(int level, int count)
+        {
+            using (HttpClient http = new HttpClient { BaseAddress = new Uri(Environment.GetEnvironmentVariable("WWW_REDIRECT")) })
+            {
+                Func<string, HttpContent, JsonNode> send = (path, body) => JsonNode.Parse(http.PostAsync(path, body).Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result);
+                Func<string, string, string> login = (user, password) => (string)send("/login/accounts", new FormUrlEncodedContent(new Dictionary<string, string>
+                {
+                    { "grant_type", "password" }, { "username", user }, { "password", password }
+                }))["access_token"];
+                for (int i = 0; i < count; i++)
+                {
+                    JsonNode install = send("/installs", Json(new { gameId = "isocity" }));
+                    string name = Player.NewName("Top");
+                    send("/accounts?access_token=" + login((string)install["sagId"], (string)install["secret"]), Json(new { username = name, password = Player.Password }));
+                    send("/leaderboards/records?access_token=" + login(name, Player.Password), Json(new { gameUuid = "isocity", sagid = (string)install["sagId"], username = name, primaryScore = level, secondaryScore = 0, tertiaryScore = 0, quaternaryScore = 0 }));
+                }
+            }
+        }
+
+        [Fact]
+        public void A_player_on_the_last_page_behind_the_top_sees_the_server_s_ranks_on_the_local_board()
+        {
+            Player last = Player.Create("Last");
+            OthersAtLevel(1, 100);
+            ILeaderboardController boards = Player.Services.Leaderboards;
+            GameScene.Await(boards.UpdateScore(Record(last, 0, 0)));
+            GameScene.Await(boards.UpdateLeaderboards());
+
+            Leaderboard local = boards.GetGlobalLocal();
+            Assert.True(boards.GlobalRank > 100);
+            Assert.Equal(boards.GlobalRank, local.GetRank(local.Records.Single(e => e.Sagid == last.Install)));
         }
 
         static Comparison<LeaderboardEntry> ByLevel = (a, b) => b.PrimaryScore.CompareTo(a.PrimaryScore);

@@ -568,7 +568,7 @@ namespace IXBERO.Cloud
 			
 			foreach(var page in pages)
 			{
-				if(fromCache.ContainsKey(page.ToString()))
+				if(fromCache.ContainsKey(page.ToString()) && fromCache[page.ToString()].Records.Count > 0)
 				{
 					listMinRank = Math.Min(listMinRank, fromCache[page.ToString()].FirstRank);
 					foreach(var record in fromCache[page.ToString()].Records)
