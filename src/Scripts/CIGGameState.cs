@@ -11,7 +11,6 @@ using UnityEngine;
 public class CIGGameState : AbstractState<CIGGameState>
 {
 	public const string LevelKey = "Level";
-	private static readonly string[] BalanceKeys = { "Cash", "Gold", "XP" };
 
 	[SerializeField]
 	private int startCash = 1000;
@@ -44,19 +43,6 @@ public class CIGGameState : AbstractState<CIGGameState>
 	{
 		secondsPlayed += Time.unscaledDeltaTime;
 		sessionSeconds += Time.unscaledDeltaTime;
-	}
-
-	public Currencies Balance
-	{
-		get
-		{
-			Currencies balance = new Currencies();
-			foreach (string key in BalanceKeys)
-			{
-				balance += new Currencies(key, GetValue(key, 0m));
-			}
-			return balance;
-		}
 	}
 
 	public int Level

@@ -26,9 +26,6 @@ public class CIGWebService : IXBERO.Core.SingletonMonobehaviour<CIGWebService>
 	public bool UseBadge { get; private set; }
 	public Dictionary<string, string> GameSettings { get; private set; }
 
-	//True when the last pull succeeded
-	public new bool IsAvailable { get; private set; }
-
 	public string GetApiProperty(string key)
 	{
 		string value;
@@ -64,8 +61,7 @@ public class CIGWebService : IXBERO.Core.SingletonMonobehaviour<CIGWebService>
 		yield return www;
 		pulling = false;
 
-		IsAvailable = www.error == null && Read(www.text);
-		if (!IsAvailable)
+		if (www.error != null || !Read(www.text))
 		{
 			Debug.LogWarning("Web service pull failed: " + (www.error ?? "invalid answer: " + www.text));
 			yield break;

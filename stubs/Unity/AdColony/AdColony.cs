@@ -84,7 +84,6 @@ public static class AdColony
         return true;
     }
 
-    /// <summary>No video is loaded any more; an SDK configured in this process loads its next video a frame later.</summary>
     /// <summary>A new player: the SDK is not configured and nobody listens to it.</summary>
     internal static void Reset()
     {

@@ -1,36 +1,24 @@
 // Stand-in for Prime31's AdMob plugin: interstitials and banners without an ad network. A request with a valid
 // ad unit id "loads" an ad a frame later and raises the plugin's own events; showing one is logged and counted.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Prime31
 {
     public enum AdMobBanner
     {
-        Phone_320x50,
-        Tablet_300x250,
-        Tablet_468x60,
-        Tablet_728x90,
         SmartBanner
     }
 
     public enum AdMobLocation
     {
-        TopLeft,
-        TopCenter,
-        TopRight,
-        Centered,
-        BottomLeft,
-        BottomCenter,
-        BottomRight
+        BottomCenter
     }
 
     public static class AdMob
     {
         const string InvalidAdUnit = "invalid ad unit id";
 
-        static readonly List<string> devices = new List<string>();
         static bool interstitialReady;
         static int bannerRequest;
 
@@ -45,27 +33,12 @@ namespace Prime31
         /// <summary>Whether a banner is on the screen (for the host).</summary>
         public static bool bannerShowing { get; private set; }
 
-        /// <summary>The test devices last set (for the host).</summary>
-        public static IList<string> testDevices
-        {
-            get { return devices.AsReadOnly(); }
-        }
-
-        /// <summary>The child-directed treatment tag last set, or null if it never was (for the host).</summary>
-        public static bool? childDirectedTreatment { get; private set; }
-
         public static void setTestDevices(string[] testDevices)
         {
-            devices.Clear();
-            if (testDevices != null)
-            {
-                devices.AddRange(testDevices);
-            }
         }
 
         public static void setTagForChildDirectedTreatment(bool childDirected)
         {
-            childDirectedTreatment = childDirected;
         }
 
         static string AdUnit(string androidAdUnitId, string iosAdUnitId)
@@ -163,16 +136,11 @@ namespace Prime31
 
         internal static void Reset()
         {
-            devices.Clear();
-            childDirectedTreatment = null;
+            destroyBanner();
             interstitialReady = false;
             interstitialsShown = 0;
-            bannerRequest++;
-            bannerShowing = false;
             interstitialReceivedAdEvent = null;
             interstitialFailedToReceiveAdEvent = null;
-            receivedAdEvent = null;
-            failedToReceiveAdEvent = null;
         }
     }
 }

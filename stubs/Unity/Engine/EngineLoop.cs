@@ -25,7 +25,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float due;
-            public float repeat;
         }
 
         /// <summary>Steps one frame of the given length in seconds.</summary>
@@ -49,14 +48,7 @@ namespace UnityEngine
 
             foreach (Invocation invocation in invocations.Where(i => i.due <= Time.time).ToArray())
             {
-                if (invocation.repeat >= 0f)
-                {
-                    invocation.due += Math.Max(invocation.repeat, 0.0001f);
-                }
-                else
-                {
-                    invocations.Remove(invocation);
-                }
+                invocations.Remove(invocation);
                 if (invocation.target)
                 {
                     CallMessage(invocation.target, invocation.method, null);
@@ -213,7 +205,7 @@ namespace UnityEngine
             }
             if (!active)
             {
-                StopCoroutines(behaviour, c => true);
+                StopCoroutines(behaviour);
             }
         }
 
@@ -233,8 +225,8 @@ namespace UnityEngine
             {
                 Call(behaviour, "OnDestroy");
             }
-            StopCoroutines(behaviour, c => true);
-            CancelInvokes(behaviour, null);
+            StopCoroutines(behaviour);
+            CancelInvokes(behaviour);
         }
 
         internal static void QueueDestroy(Object obj, float delay)
@@ -308,23 +300,23 @@ namespace UnityEngine
             return coroutine;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine coroutine in coroutines.Where(c => c.owner == (object)owner && which(c)).ToArray())
+            foreach (Coroutine coroutine in coroutines.Where(c => c.owner == (object)owner).ToArray())
             {
                 coroutine.done = true;
                 coroutines.Remove(coroutine);
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float time)
         {
-            invocations.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
+            invocations.Add(new Invocation { target = target, method = method, due = Time.time + time });
         }
 
-        internal static void CancelInvokes(MonoBehaviour target, string method)
+        internal static void CancelInvokes(MonoBehaviour target)
         {
-            invocations.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
+            invocations.RemoveAll(i => i.target == (object)target);
         }
 
         internal static bool IsInvoking(MonoBehaviour target, string method)

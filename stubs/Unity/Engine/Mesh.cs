@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Mesh (vertices, uv, triangles and normals kept as data), MeshFilter,
+// Stand-in for the Unity engine: Mesh (vertices, uv and triangles kept as data), MeshFilter,
 // MeshRenderer, Shader, Material and Rendering.ShadowCastingMode; nothing is drawn.
 using System.Collections.Generic;
 
@@ -21,7 +21,6 @@ namespace UnityEngine
         Vector3[] meshVertices = new Vector3[0];
         Vector2[] meshUV = new Vector2[0];
         int[] meshTriangles = new int[0];
-        Vector3[] meshNormals = new Vector3[0];
 
         public Vector3[] vertices
         {
@@ -41,33 +40,9 @@ namespace UnityEngine
             set { meshTriangles = value == null ? new int[0] : (int[])value.Clone(); }
         }
 
-        public Vector3[] normals
-        {
-            get { return (Vector3[])meshNormals.Clone(); }
-            set { meshNormals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
-        }
-
-        /// <summary>Sets each vertex's normal to the normalized sum of the face normals of the triangles it is in.</summary>
+        /// <summary>Nothing is lit, so nothing reads the normals: there is nothing to recalculate.</summary>
         public void RecalculateNormals()
         {
-            Vector3[] sums = new Vector3[meshVertices.Length];
-            for (int i = 0; i + 2 < meshTriangles.Length; i += 3)
-            {
-                int a = meshTriangles[i], b = meshTriangles[i + 1], c = meshTriangles[i + 2];
-                if (a < 0 || b < 0 || c < 0 || a >= sums.Length || b >= sums.Length || c >= sums.Length)
-                {
-                    continue;
-                }
-                Vector3 face = Vector3.Cross(meshVertices[b] - meshVertices[a], meshVertices[c] - meshVertices[a]).normalized;
-                sums[a] += face;
-                sums[b] += face;
-                sums[c] += face;
-            }
-            for (int i = 0; i < sums.Length; i++)
-            {
-                sums[i] = sums[i].normalized;
-            }
-            meshNormals = sums;
         }
     }
 

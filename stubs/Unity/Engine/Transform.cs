@@ -94,11 +94,6 @@ namespace UnityEngine
             EngineLoop.Refresh(gameObject);
         }
 
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public Transform Find(string name)
         {
             Transform current = this;

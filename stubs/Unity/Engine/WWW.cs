@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: WWW and WWWForm, web requests over HttpClient (and file:// reads), done in the
 // background: isDone turns true when the answer is in; texture is a Texture2D of the answer's image size. The environment variable WWW_REDIRECT (for example
-// http://127.0.0.1:5080) sends every http(s) request there instead, keeping path and query and sending the
-// original host in the header X-Original-Host.
+// http://127.0.0.1:5080) sends every http(s) request there instead, keeping path and query.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,7 +86,6 @@ namespace UnityEngine
                 {
                     UriBuilder target = new UriBuilder(redirect) { Path = uri.AbsolutePath, Query = uri.Query.TrimStart('?') };
                     request.RequestUri = target.Uri;
-                    request.Headers.TryAddWithoutValidation("X-Original-Host", uri.Host);
                 }
                 if (postData != null)
                 {

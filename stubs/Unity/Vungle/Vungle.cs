@@ -71,7 +71,6 @@ public static class Vungle
         });
     }
 
-    /// <summary>No ad is loaded any more; an SDK initialized in this process loads its next ad a frame later.</summary>
     /// <summary>A new player: the SDK is not started and nobody listens to it.</summary>
     internal static void Reset()
     {

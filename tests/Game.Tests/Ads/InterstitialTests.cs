@@ -13,7 +13,7 @@ namespace Game.Tests.Ads
         {
             while (CIGGameState.Instance.Level < level)
             {
-                CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 50m * (CIGGameState.Instance.Level + 1) * CIGGameState.Instance.Level - CIGGameState.Instance.Balance.GetValue("XP")));
+                CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 50m * (CIGGameState.Instance.Level + 1) * CIGGameState.Instance.Level - CIGGameState.Instance.GetValue("XP", 0m)));
                 GameScene.Frames(2);
             }
         }

@@ -32,7 +32,7 @@ namespace Game.Tests.City
             Assert.True(preview.mirrored);
             CityScene.ConfirmBar.OnOKButtonClicked();
             Assert.IsType<HUDState>(Object.FindObjectOfType<StateMachine>().CurrentState);
-            Assert.Equal((500m, 10m, 20m), (CityScene.State.Balance.GetValue("Cash"), CityScene.State.Balance.GetValue("Gold"), CityScene.State.Balance.GetValue("XP")));
+            Assert.Equal((500m, 10m, 20m), (CityScene.State.GetValue("Cash", 0m), CityScene.State.GetValue("Gold", 0m), CityScene.State.GetValue("XP", 0m)));
             CIGBuilding house = CityScene.At<CIGBuilding>(target);
             Assert.Equal(BuildingState.Constructing, house.State);
             Assert.Same(house, CityScene.At<CIGBuilding>(new GridIndex(target.u - 1, target.v - 1)));
@@ -54,13 +54,13 @@ namespace Game.Tests.City
             island.StartBuilding(CityScene.Prefab("House"));
             CityScene.ConfirmBar.OnCancelButtonClicked();
             GameScene.Frames(1);
-            Assert.Equal(1000m, CityScene.State.Balance.GetValue("Cash"));
+            Assert.Equal(1000m, CityScene.State.GetValue("Cash", 0m));
             Assert.Empty(island.grid.GetComponentsInChildren<CIGBuilding>());
 
             island.StartBuilding(CityScene.Prefab("TradingCenter"));
             CityScene.ConfirmBar.OnOKButtonClicked();
             GameScene.Frames(1);
-            Assert.Equal((1000m, 10m), (CityScene.State.Balance.GetValue("Cash"), CityScene.State.Balance.GetValue("Gold")));
+            Assert.Equal((1000m, 10m), (CityScene.State.GetValue("Cash", 0m), CityScene.State.GetValue("Gold", 0m)));
             Assert.Empty(island.grid.GetComponentsInChildren<CIGBuilding>());
             Assert.False(island.builder.isBuilding);
         }
@@ -82,7 +82,7 @@ namespace Game.Tests.City
             island.builder.UpdateBuild(new GridIndex(30, 30));
             CityScene.ConfirmBar.OnOKButtonClicked();
             Assert.IsType<HUDConfirmState>(Object.FindObjectOfType<StateMachine>().CurrentState);
-            Assert.Equal(700m, CityScene.State.Balance.GetValue("Cash"));
+            Assert.Equal(700m, CityScene.State.GetValue("Cash", 0m));
         }
 
         [Fact]
@@ -109,7 +109,7 @@ namespace Game.Tests.City
             GameScene.Frames(1);
             Assert.NotNull(CityScene.At<Road>(cells[0]));
             Assert.Null(CityScene.At<Road>(cells[1]));
-            Assert.Equal(500m - 30m, CityScene.State.Balance.GetValue("Cash"));
+            Assert.Equal(500m - 30m, CityScene.State.GetValue("Cash", 0m));
             Assert.False(island.grid.GetComponentInChildren<CIGBuilding>().Tile.hidden);
 
             island.destroyer.isDestroying = true;

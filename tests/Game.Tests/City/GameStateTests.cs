@@ -24,8 +24,8 @@ namespace Game.Tests.City
 
             GameScene.Restart();
             GameScene.Frames(1);
-            Currencies balance = CityScene.State.Balance;
-            Assert.Equal((500m, 15m, 170m), (balance.GetValue("Cash"), balance.GetValue("Gold"), balance.GetValue("XP")));
+            CIGGameState state = CityScene.State;
+            Assert.Equal((500m, 15m, 170m), (state.GetValue("Cash", 0m), state.GetValue("Gold", 0m), state.GetValue("XP", 0m)));
             Assert.Equal(2, CityScene.State.Level);
             Assert.Equal(BuildingState.Constructing, CityScene.At<CIGBuilding>(at).State);
             Assert.Equal("House", CityScene.At<CIGBuilding>(at).Prefab.name);
@@ -42,7 +42,7 @@ namespace Game.Tests.City
 
             Assert.Equal((false, 0m), (answers[0].Item1, answers[0].Item2.GetValue("Cash")));
             Assert.Equal((true, 1000m), (answers[1].Item1, answers[1].Item2.GetValue("Cash")));
-            Assert.Equal((0m, 10m), (CityScene.State.Balance.GetValue("Cash"), CityScene.State.Balance.GetValue("Gold")));
+            Assert.Equal((0m, 10m), (CityScene.State.GetValue("Cash", 0m), CityScene.State.GetValue("Gold", 0m)));
         }
 
         [Fact]
@@ -52,6 +52,9 @@ namespace Game.Tests.City
             CIGExpansions expansions = CityScene.Island.GetComponent<CIGExpansions>();
             CIGExpansions.ExpansionBlock block = expansions.BlockAt(new GridIndex(25, 5));
             Assert.False(block.Unlocked);
+            CityScene.Island.StartBuilding(CityScene.Prefab("House"));
+            GridTile house = CityScene.Island.builder.currentTile;
+            Assert.False(CityScene.Island.builder.Fits(house, new GridIndex(26, 6)));
             Currencies first = block.CalculatePrice();
             Assert.Equal((5000m, 1m), (first.GetValue("Cash"), first.GetValue("Gold")));
 
@@ -62,10 +65,10 @@ namespace Game.Tests.City
             CityScene.Island.GetComponent<CIGAchievementManager>().Expansions.Add(1);
 
             Assert.True(expansions.IsUnlocked(new GridIndex(29, 9)));
-            Assert.True(CityScene.Island.builder.Fits(CityScene.Prefab("House").GetComponent<GridTile>(), new GridIndex(26, 6)));
+            Assert.True(CityScene.Island.builder.Fits(house, new GridIndex(26, 6)));
             Assert.Equal(6250m, expansions.BlockAt(new GridIndex(35, 5)).CalculatePrice().GetValue("Cash"));
             Assert.Equal(1, CityScene.Island.GetComponent<CIGAchievementManager>().Expansions.Value);
-            Assert.Equal(6000m, CityScene.State.Balance.GetValue("Cash"));
+            Assert.Equal(6000m, CityScene.State.GetValue("Cash", 0m));
         }
 
         [Fact]
@@ -132,7 +135,7 @@ namespace Game.Tests.City
             Assert.False(office.deals[1].Active);
             Assert.False(office.Exchange(office.deals[1]));
             Assert.True(office.Exchange(office.deals[0]));
-            Assert.Equal((15500m, 9m), (CityScene.State.Balance.GetValue("Cash"), CityScene.State.Balance.GetValue("Gold")));
+            Assert.Equal((15500m, 9m), (CityScene.State.GetValue("Cash", 0m), CityScene.State.GetValue("Gold", 0m)));
         }
     }
 }

@@ -88,19 +88,19 @@ namespace Game.Tests.Popups
             CIGGameState.Instance.EarnCurrencies(new Currencies("Cash", 100000m) + new Currencies("Gold", 90m));
             Tap(house).OnUpgradeClicked();
             Assert.True(house.IsUpgrading);
-            Assert.Equal(100500m - 550m, CIGGameState.Instance.Balance.GetValue("Cash"));
+            Assert.Equal(100500m - 550m, CIGGameState.Instance.GetValue("Cash", 0m));
 
             BuildingPopupView view = Tap(house);
             Assert.True(view.SpeedupGoldButton.gameObject.activeSelf && view.SpeedupCashButton.gameObject.activeSelf);
             Assert.Contains("Finish now for 10 diamonds or 20,000 cash.", view.InfoLabel.text);
             view.OnSpeedupGoldClicked();
             GameScene.Frames(1);
-            Assert.Equal((1, 90m), (house.CurrentLevel, CIGGameState.Instance.Balance.GetValue("Gold")));
+            Assert.Equal((1, 90m), (house.CurrentLevel, CIGGameState.Instance.GetValue("Gold", 0m)));
 
             Tap(house).OnUpgradeClicked();
             Tap(house).OnSpeedupCashClicked();
             GameScene.Frames(1);
-            Assert.Equal((2, 100500m - 550m - 600m - 20000m), (house.CurrentLevel, CIGGameState.Instance.Balance.GetValue("Cash")));
+            Assert.Equal((2, 100500m - 550m - 600m - 20000m), (house.CurrentLevel, CIGGameState.Instance.GetValue("Cash", 0m)));
         }
 
         [Fact]

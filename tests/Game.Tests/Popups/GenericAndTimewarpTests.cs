@@ -88,14 +88,14 @@ namespace Game.Tests.Popups
             house.upgradeDuration = 2000f;
             CIGGameState.Instance.EarnCurrencies(new Currencies("Cash", 1000m));
             house.StartUpgrade();
-            decimal gold = CIGGameState.Instance.Balance.GetValue("Gold");
+            decimal gold = CIGGameState.Instance.GetValue("Gold", 0m);
             PopupScene.Manager.OpenPopup<SpeedupPopupState>();
             view.OnConfirmClicked();
             GameScene.Frames(1);
-            Assert.Equal((1, gold - 4m), (house.CurrentLevel, CIGGameState.Instance.Balance.GetValue("Gold")));
+            Assert.Equal((1, gold - 4m), (house.CurrentLevel, CIGGameState.Instance.GetValue("Gold", 0m)));
             Assert.Contains("event MinGold/Timewarp/45:00/4", GoogleAnalytics.sent);
 
-            CIGGameState.Instance.SpendCurrencies(new Currencies("Gold", CIGGameState.Instance.Balance.GetValue("Gold")), false, null);
+            CIGGameState.Instance.SpendCurrencies(new Currencies("Gold", CIGGameState.Instance.GetValue("Gold", 0m)), false, null);
             PopupScene.Manager.OpenPopup<SpeedupPopupState>();
             view.OnConfirmClicked();
             Assert.IsType<SpeedupPopupState>(PopupScene.Manager.Top);

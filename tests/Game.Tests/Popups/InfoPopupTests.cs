@@ -59,7 +59,7 @@ namespace Game.Tests.Popups
             view.OnCloseClicked();
             Assert.Equal("Level 4!", view.TitleLabel.text);
             Assert.Equal("1", view.CurrencyLabel.text);
-            Assert.Equal(11m, CIGGameState.Instance.Balance.GetValue("Gold"));
+            Assert.Equal(11m, CIGGameState.Instance.GetValue("Gold", 0m));
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace Game.Tests.Popups
             popup.Block = expansions.BlockAt(new GridIndex(25, 5));
             view.OnBuyWithGoldClicked();
             Assert.True(expansions.IsUnlocked(new GridIndex(25, 5)));
-            Assert.Equal(9m, CIGGameState.Instance.Balance.GetValue("Gold"));
+            Assert.Equal(9m, CIGGameState.Instance.GetValue("Gold", 0m));
             Assert.Equal(1, Island.GetComponent<CIGAchievementManager>().Expansions.Value);
             Assert.Contains("event MinGold/Expansion/#1/1", GoogleAnalytics.sent);
         }
@@ -73,9 +73,9 @@ namespace Game.Tests.Popups
             Assert.Equal((true, false), (buttons[0].button.isEnabled, buttons[1].button.isEnabled));
 
             buttons[1].OnClick();
-            Assert.Equal(10m, CIGGameState.Instance.Balance.GetValue("Gold"));
+            Assert.Equal(10m, CIGGameState.Instance.GetValue("Gold", 0m));
             buttons[0].OnClick();
-            Assert.Equal((9m, 15500m), (CIGGameState.Instance.Balance.GetValue("Gold"), CIGGameState.Instance.Balance.GetValue("Cash")));
+            Assert.Equal((9m, 15500m), (CIGGameState.Instance.GetValue("Gold", 0m), CIGGameState.Instance.GetValue("Cash", 0m)));
             Assert.False(PopupScene.Manager.IsOpen);
         }
 
@@ -95,13 +95,13 @@ namespace Game.Tests.Popups
             view.OnBuyClicked();
             GameScene.Frames(2);
             Assert.Equal(new[] { "isocity.cash.small" }, StoreBilling.requested);
-            Assert.Equal(1000m, CIGGameState.Instance.Balance.GetValue("Cash"));
+            Assert.Equal(1000m, CIGGameState.Instance.GetValue("Cash", 0m));
 
             StoreBilling.AnswerPaidForTests(true);
             view.Grid.GetComponentsInChildren<BuyMoreCurrencyButton>().Last().OnClick();
             GameScene.Frames(2);
             StoreBilling.AnswerPaidForTests(false);
-            Assert.Equal(20m, CIGGameState.Instance.Balance.GetValue("Gold"));
+            Assert.Equal(20m, CIGGameState.Instance.GetValue("Gold", 0m));
             view.OnCloseClicked();
             Assert.False(PopupScene.Manager.IsOpen);
         }

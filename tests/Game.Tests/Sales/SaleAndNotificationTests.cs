@@ -32,7 +32,7 @@ namespace Game.Tests.Sales
 
         static void ReachLevel(int level)
         {
-            CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 50m * level * (level - 1) - CIGGameState.Instance.Balance.GetValue("XP")));
+            CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 50m * level * (level - 1) - CIGGameState.Instance.GetValue("XP", 0m)));
         }
 
         static void ServeSettings(string json)
