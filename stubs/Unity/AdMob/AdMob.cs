@@ -141,6 +141,8 @@ namespace Prime31
             interstitialsShown = 0;
             interstitialReceivedAdEvent = null;
             interstitialFailedToReceiveAdEvent = null;
+            receivedAdEvent = null;
+            failedToReceiveAdEvent = null;
         }
     }
 }
