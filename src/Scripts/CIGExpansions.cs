@@ -27,6 +27,14 @@ public class CIGExpansions : MonoBehaviour
 		public int U { get; private set; }
 		public int V { get; private set; }
 
+		/// <summary>
+		/// The block as the saved game lists it, "U,V".
+		/// </summary>
+		internal string Key
+		{
+			get { return U + "," + V; }
+		}
+
 		public bool Unlocked
 		{
 			get { return owner.IsUnlocked(this); }
@@ -72,7 +80,7 @@ public class CIGExpansions : MonoBehaviour
 				ExpansionBlock block = new ExpansionBlock(this, u, v);
 				if (!block.Unlocked)
 				{
-					signs[u + "," + v] = Sign(grid, block);
+					signs[block.Key] = Sign(grid, block);
 				}
 			}
 		}
@@ -83,7 +91,7 @@ public class CIGExpansions : MonoBehaviour
 	/// </summary>
 	private GameObject Sign(Grid grid, ExpansionBlock block)
 	{
-		GameObject sign = new GameObject("Expansion " + block.U + "," + block.V);
+		GameObject sign = new GameObject("Expansion " + block.Key);
 		sign.transform.SetParent(transform);
 		GridPoint middle;
 		middle.u = (block.U + 0.5f) * blockSize;
@@ -116,19 +124,19 @@ public class CIGExpansions : MonoBehaviour
 
 	private bool IsUnlocked(ExpansionBlock block)
 	{
-		return (block.U < startBlocks && block.V < startBlocks) || Bought.Contains(block.U + "," + block.V);
+		return (block.U < startBlocks && block.V < startBlocks) || Bought.Contains(block.Key);
 	}
 
 	public void UnlockBlock(ExpansionBlock block, Currencies spent)
 	{
 		if (!block.Unlocked)
 		{
-			Bought.Add(block.U + "," + block.V);
+			Bought.Add(block.Key);
 		}
 		GameObject sign;
-		if (signs.TryGetValue(block.U + "," + block.V, out sign))
+		if (signs.TryGetValue(block.Key, out sign))
 		{
-			signs.Remove(block.U + "," + block.V);
+			signs.Remove(block.Key);
 			Destroy(sign);
 		}
 	}
