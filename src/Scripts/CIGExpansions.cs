@@ -97,7 +97,7 @@ public class CIGExpansions : MonoBehaviour
 		middle.u = (block.U + 0.5f) * blockSize;
 		middle.v = (block.V + 0.5f) * blockSize;
 		Vector3 position = grid.transform.position + (Vector3)grid.GetPositionForGridPoint(middle);
-		position.z = grid.GetZForGridPoint(middle);
+		position.z = grid.transform.position.z + grid.zFar;
 		sign.transform.position = position;
 		Vector2 size = grid.elementSize * blockSize;
 		sign.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D((int)(size.x * 100f), (int)(size.y * 100f)), new Rect(0f, 0f, size.x * 100f, size.y * 100f), new Vector2(0.5f, 0.5f), 100f);

@@ -139,10 +139,5 @@ namespace UnityEngine
         {
             EngineLoop.AddInvoke(this, methodName, time);
         }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineLoop.IsInvoking(this, methodName);
-        }
     }
 }

@@ -319,11 +319,6 @@ namespace UnityEngine
             invocations.RemoveAll(i => i.target == (object)target);
         }
 
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invocations.Any(i => i.target == (object)target && i.method == method);
-        }
-
         #endregion
     }
 }

@@ -79,10 +79,18 @@ namespace Game.Tests.City
             Assert.Equal(CIGBuilder.TakenColor, island.grid.GetComponent<GridOverlay>().GetColor(parkAt));
             CityScene.ConfirmBar.OnOKButtonClicked();
             Assert.IsType<HUDConfirmState>(Object.FindObjectOfType<StateMachine>().CurrentState);
-            island.builder.UpdateBuild(new GridIndex(30, 30));
+            GridIndex locked = new GridIndex(22, 5), open = new GridIndex(15, 5);
+            island.builder.UpdateBuild(locked);
             CityScene.ConfirmBar.OnOKButtonClicked();
             Assert.IsType<HUDConfirmState>(Object.FindObjectOfType<StateMachine>().CurrentState);
             Assert.Equal(700m, CityScene.State.GetValue("Cash", 0m));
+
+            Vector3 body = island.builder.currentTile.GetComponent<BoxCollider2D>().bounds.center;
+            GameScene.Frames(1);
+            island.GetComponent<IslandInput>().CenterViewOn((Vector2)body, false);
+            CityScene.Drag(CityScene.Screen(body), CityScene.Screen(body + (Vector3)(island.grid[open].Origin - island.grid[locked].Origin)));
+            CityScene.ConfirmBar.OnOKButtonClicked();
+            Assert.NotNull(CityScene.At<CIGBuilding>(open));
         }
 
         [Fact]
