@@ -27,12 +27,13 @@ namespace Example
             int frames = Mathf.RoundToInt(5f / FrameTime);
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
-                float value = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
-                if (args[i] == "--frames")
+                float value;
+                bool number = float.TryParse(args[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+                if (number && args[i] == "--frames")
                 {
                     frames = (int)value;
                 }
-                else if (args[i] == "--seconds")
+                else if (number && args[i] == "--seconds")
                 {
                     frames = Mathf.CeilToInt(value / FrameTime);
                 }

@@ -68,6 +68,13 @@ namespace LanvoRix
 			}
 		}
 
+		protected virtual void OnDestroy()
+		{
+			Destroy(overlayMesh);
+			Destroy(overlayMaterial);
+			Destroy(overlayColorsTexture);
+		}
+
 		#endregion
 
 

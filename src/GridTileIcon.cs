@@ -92,10 +92,8 @@ namespace LanvoRix
 			{
 				if (!object.ReferenceEquals(prefab, iconInfo.Prefab) || priority != iconInfo.Priority || action != iconInfo.Action)
 				{
-					iconInfo.Prefab = prefab;
-					iconInfo.Priority = priority;
-					iconInfo.Action = action;
 					changed = (currentIconInfo == iconInfo || priority >= currentIconInfo.Priority);
+					iconInfos[key] = new IconInfo(key, prefab, priority, action);
 				}
 			}
 			else
@@ -152,9 +150,9 @@ namespace LanvoRix
 				{
 					DestroyCurrentIcon();
 				}
-				// Destroy the current icon first if changing prefabs because SetActive on parent doesn't process child activation until end of frame.
+				// Destroy the current icon first if changing prefabs or actions because SetActive on parent doesn't process child activation until end of frame.
 				// (There's a chance this could become a performance issue, but this is not likely to happen frequently.)
-				else if (currentIconInfo == null && winner.Prefab != null || (currentIconInfo != null && !object.ReferenceEquals(winner.Prefab, currentIconInfo.Prefab)))
+				else if (currentIconInfo == null && winner.Prefab != null || (currentIconInfo != null && (!object.ReferenceEquals(winner.Prefab, currentIconInfo.Prefab) || winner.Action != currentIconInfo.Action)))
 				{
 					DestroyCurrentIcon();
 

@@ -22,6 +22,10 @@ namespace LanvoRix
         {
             get
             {
+                if (_instance != null)
+                {
+                    return _instance;
+                }
                 string name = typeof(T).Name;
                 _instance = Resources.Load(name) as T;
 

@@ -137,6 +137,9 @@ public class CIGExpansions : MonoBehaviour
 		if (signs.TryGetValue(block.Key, out sign))
 		{
 			signs.Remove(block.Key);
+			Sprite image = sign.GetComponent<SpriteRenderer>().sprite;
+			Destroy(image.texture);
+			Destroy(image);
 			Destroy(sign);
 		}
 	}

@@ -88,8 +88,8 @@ public static class CIGUtilities
 	//Keeps a sprite inside a rectangle without changing its aspect ratio
 	public static Rect ScaleSprite(Rect bounds, Sprite sprite)
 	{
-		return KeepRectInsideBoundsWhileKeepingAspectRatio(bounds,
-		                                                   sprite != null ? sprite.rect : new Rect());
+		return sprite != null ? KeepRectInsideBoundsWhileKeepingAspectRatio(bounds, sprite.rect)
+		                      : new Rect(bounds.x, bounds.y, 0f, 0f);
 	}
 
 	//Scales a rect to fit inside the bounds while keeping its aspect ratio

@@ -54,7 +54,7 @@ namespace Game.Tests
             {
                 for (Type b = type.BaseType; b != null && !type.ContainsGenericParameters; b = b.BaseType)
                 {
-                    if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
+                    if (b.IsGenericType && (b.GetGenericTypeDefinition() == typeof(Singleton<>) || b.GetGenericTypeDefinition() == typeof(SettingsObject<>)))
                     {
                         b.GetField("_instance", Hidden).SetValue(null, null);
                     }

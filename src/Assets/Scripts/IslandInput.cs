@@ -648,9 +648,11 @@ namespace LanvoRix {
 			int i = 0;
 			while (i < fingerCount) {
 				if (fingers[i].phase == FingerPhase.Ended) {
+					Vector2[] freedVelocities = fingers[i].velocities;
 					for (int j = i; j < fingerCount - 1; j++) {
 						fingers[j] = fingers[j + 1];
 					}
+					fingers[fingerCount - 1].velocities = freedVelocities;
 					fingers[fingerCount - 1].id = InvalidFingerID;
 					fingerCount--;
 				}

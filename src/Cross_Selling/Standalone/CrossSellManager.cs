@@ -46,8 +46,8 @@ namespace CrossSelling
         public int DaysBetweenPromoPopup { get; set; }
         public int DaysBetweenListPopup { get; set; }
 
-        // Number of 7-day blocks since 0001-01-01, in UTC.
-        private int Today { get { return Mathf.FloorToInt((float)(System.DateTime.UtcNow.Ticks * 1e-7 / (double)0x93a80)); } }
+        // Number of days since 0001-01-01, in UTC.
+        private int Today { get { return Mathf.FloorToInt((float)(System.DateTime.UtcNow.Ticks * 1e-7 / (double)0x15180)); } }
 
         private int NewGameDay
         {

@@ -34,6 +34,9 @@ namespace Game.Tests.Ads
             Assert.True(SharedAdState.Instance.IsPayingUser);
             ReachLevel(4);
             Assert.Equal(0, AdMob.interstitialsShown);
+            AdMobProvider.Instance.PreloadInterstitial(InterstitialType.LevelUp);
+            GameScene.Frames(2);
+            Assert.Equal(0, AdMob.interstitialsShown);
         }
 
         static void RunUntil(float time)
@@ -56,6 +59,10 @@ namespace Game.Tests.Ads
             Assert.Equal(1, AdMob.interstitialsShown);
             RunUntil(80.5f);
             Assert.Equal(2, AdMob.interstitialsShown);
+
+            AdScene.Start(("ingame_interstitial_seconds_to_first", "30"), ("ingame_interstitial_interval", "50"), ("max_interstitials_per_session", "1"));
+            RunUntil(80.5f);
+            Assert.Equal(1, AdMob.interstitialsShown);
         }
 
         [Fact]

@@ -77,7 +77,10 @@ namespace Game.Tests.Cloud
 
             Call(Friends.Unblock(others[1].Name));
             Assert.DoesNotContain(others[1].Name, Friends.BlockedPlayernames);
+            Call(Friends.Invite(others[0].Name));
             Call(Friends.RemoveAllInvites());
+            Assert.Empty(Friends.Invites);
+            Assert.Contains(others[0].Name, Friends.Invited);
             Call(Friends.RefreshLists());
             Assert.Empty(Friends.Invites);
         }

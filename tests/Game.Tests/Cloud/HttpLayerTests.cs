@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
 using IXBERO.Cloud;
 using IXBERO.Cloud.Boomlagoon.JSON;
@@ -51,6 +53,19 @@ namespace Game.Tests.Cloud
                 GameScene.Frames(1);
             }
             Assert.StartsWith("404", missing.Error.ErrorMessage);
+
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            Environment.SetEnvironmentVariable("WWW_REDIRECT", "http://127.0.0.1:" + port);
+            WWWRequest.Get("https://friends.gameserver.example/friends", new Dictionary<string, string> { { "Authorization", "Bearer abc" } });
+            HttpListenerContext context = listener.GetContext();
+            Assert.Equal(("GET", "Bearer abc"), (context.Request.HttpMethod, context.Request.Headers["Authorization"]));
+            listener.Close();
         }
 
         class HttpController : IHttpController

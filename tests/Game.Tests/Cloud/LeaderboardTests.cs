@@ -86,7 +86,7 @@ namespace Game.Tests.Cloud
                     JsonNode install = send("/installs", Json(new { gameId = "isocity" }));
                     string name = Player.NewName("Top");
                     send("/accounts?access_token=" + login((string)install["sagId"], (string)install["secret"]), Json(new { username = name, password = Player.Password }));
-                    send("/leaderboards/records?access_token=" + login(name, Player.Password), Json(new { gameUuid = "isocity", sagid = (string)install["sagId"], username = name, primaryScore = level, secondaryScore = 0, tertiaryScore = 0, quaternaryScore = 0 }));
+                    send("/leaderboards/records?access_token=" + login(name, Player.Password), Json(new { gameUuid = "isocity", sagid = (string)install["sagId"], username = name, countryCode = RegionInfo.CurrentRegion.TwoLetterISORegionName, primaryScore = level, secondaryScore = 0, tertiaryScore = 0, quaternaryScore = 0 }));
                 }
             }
         }
@@ -103,6 +103,11 @@ namespace Game.Tests.Cloud
             Leaderboard local = boards.GetGlobalLocal();
             Assert.True(boards.GlobalRank > 100);
             Assert.Equal(boards.GlobalRank, local.GetRank(local.Records.Single(e => e.Sagid == last.Install)));
+
+            GameScene.Restart();
+            boards = Player.Services.Leaderboards;
+            Leaderboard country = boards.GetCountryLocal();
+            Assert.Equal(boards.CountryRank, country.GetRank(country.Records.Single(e => e.Sagid == last.Install)));
         }
 
         static Comparison<LeaderboardEntry> ByLevel = (a, b) => b.PrimaryScore.CompareTo(a.PrimaryScore);

@@ -97,6 +97,9 @@ namespace Game.Tests.Cloud
             CloudRequest<PlayernameErrors?> create = Player.Services.Playernames.CreatePlayerName(Player.NewName("Cy"), Player.Password);
             GameScene.Await(create);
             Assert.Equal(PlayernameErrors.NoInternet, create.Error);
+            CloudRequest<PlayernameErrors?> register = Player.Services.Playernames.RegisterInstall();
+            GameScene.Await(register);
+            Assert.Equal(PlayernameErrors.NoInternet, register.Error);
             CloudRequest<MessageErrors?> send = Player.Services.Messages.SendMessage(new Message("someone", "gift", null));
             GameScene.Await(send);
             Assert.NotNull(send.Error);

@@ -136,6 +136,12 @@ namespace Game.Tests.CrossSell
             Loaded();
             UnityEngine.EngineLoop.Run(700f, 1f);
             Assert.False(PopupScene().Top is OtherGamesPopupState);
+
+            Storage.Get(StorageLifecycle.Game).GetDictionary("xSellingStorage")["LastOtherGamesPopup"] = (int)(DateTime.UtcNow.Ticks / TimeSpan.TicksPerDay) - 2;
+            GameScene.Restart();
+            Loaded();
+            UnityEngine.EngineLoop.Run(700f, 1f);
+            Assert.IsType<OtherGamesPopupState>(PopupScene().Top);
         }
 
         static PopupManager PopupScene()

@@ -140,10 +140,14 @@ namespace Game.Tests.Island
             IslandInput input = GameObject.Find("/Island").GetComponent<IslandInput>();
             input.SetInitialCameraBounds();
             input.CenterViewOn(shown.gameObject, false);
-            Input.SetTouches(new Touch(1, new Vector2(512, 384), TouchPhase.Began));
-            GameScene.Frames(1);
-            Input.SetTouches(new Touch(1, new Vector2(512, 384), TouchPhase.Ended));
-            GameScene.Frames(1);
+            System.Action tap = () =>
+            {
+                Input.SetTouches(new Touch(1, new Vector2(512, 384), TouchPhase.Began));
+                GameScene.Frames(1);
+                Input.SetTouches(new Touch(1, new Vector2(512, 384), TouchPhase.Ended));
+                GameScene.Frames(1);
+            };
+            tap();
             Assert.Same(shown.gameObject, Assert.Single(collected));
 
             house.hidden = true;
@@ -152,6 +156,15 @@ namespace Game.Tests.Island
             GameScene.Frames(1);
             Assert.Null(house.transform.Find("CashIcon(Clone)"));
             Assert.NotNull(house.transform.Find("UpgradeIcon(Clone)"));
+
+            house.hidden = false;
+            icons.SetIcon("upgrade", cash, GridTileIcon.NormalPriority);
+            GameScene.Frames(1);
+            Assert.Null(house.transform.Find("UpgradeIcon(Clone)"));
+            icons.SetIcon("bonus", cash, GridTileIcon.HighPriority, collected.Add);
+            GameScene.Frames(1);
+            tap();
+            Assert.Equal(2, collected.Count);
         }
 
         [Fact]

@@ -86,6 +86,24 @@ namespace Game.Tests.Island
             float stopped = cam.transform.position.x;
             GameScene.Frames(5);
             Assert.Equal(stopped, cam.transform.position.x);
+            Assert.Equal(FlingAfterAFirstFingerLifts(false), FlingAfterAFirstFingerLifts(true), 4);
+        }
+
+        /// <summary>Two fingers down, the first lifts, the second flings, with or without a third finger resting meanwhile.</summary>
+        static float FlingAfterAFirstFingerLifts(bool third)
+        {
+            input.SetInitialCameraBounds();
+            Fingers((5, 100, 100, TouchPhase.Began), (6, 300, 384, TouchPhase.Began));
+            Fingers((5, 100, 100, TouchPhase.Ended), (6, 300, 384, TouchPhase.Stationary));
+            for (int x = 340; x <= 420; x += 40)
+            {
+                TouchPhase resting = x == 340 ? TouchPhase.Began : TouchPhase.Stationary;
+                Fingers(third ? new[] { (6, (float)x, 384f, TouchPhase.Moved), (7, 600f, 100f, resting) } : new[] { (6, (float)x, 384f, TouchPhase.Moved) });
+            }
+            Fingers((6, 420, 384, TouchPhase.Ended));
+            float released = cam.transform.position.x;
+            GameScene.Frames(1);
+            return released - cam.transform.position.x;
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using IXBERO.Cloud;
 using LanvoRix;
@@ -175,13 +176,20 @@ namespace Game.Tests.Popups
             EngineLoop.Run(61f, 1f);
             CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 100m));
             PopupScene.Manager.Top.ClosePopup();
+            CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
             EngineLoop.Run(10f, 0.5f);
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
 
             GenericPopupView view = PopupScene.View<GenericPopupView>();
             Assert.Equal("Enjoying the island?", view.titleLabel.text);
             Assert.Contains("screen RatingRequestPopup", GoogleAnalytics.sent);
             view.OnGreenButtonClicked();
             Assert.Equal(new[] { "market://details?id=com.example.isocity" }, Application.openedURLs);
+
+            GameScene.Restart();
+            GameScene.Frames(1);
+            CIGGameState.Instance.EarnCurrencies(new Currencies("XP", 1000m));
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         }
 
         [Fact]

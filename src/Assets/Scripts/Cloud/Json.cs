@@ -73,7 +73,14 @@ namespace IXBERO.Cloud
 			}
 			else if (value is IConvertible && !(value is char) && !(value is DateTime))
 			{
-				writer.WriteNumberValue(Convert.ToDecimal(value));
+				try
+				{
+					writer.WriteNumberValue(Convert.ToDecimal(value));
+				}
+				catch (OverflowException)
+				{
+					return false;
+				}
 			}
 			else
 			{

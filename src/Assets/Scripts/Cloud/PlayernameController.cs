@@ -597,6 +597,7 @@ namespace IXBERO.Cloud
 				else
 				{
 					Debug.LogError(url + " returned " + response.Type.ToString() + " but was expecting " + JSONValueType.Object.ToString());
+					_registeringLock = null;
 					yield return new YieldError<PlayernameErrors?>(PlayernameErrors.GeneralError);
 				}
 			}
@@ -611,6 +612,7 @@ namespace IXBERO.Cloud
 					Debug.LogWarning(string.Format("PlayernameController.CoRegisterInstall failed with no internet: '{0}'", request.Error.Error));
 				}
 				_registeringLock = null;
+				yield return CheckErrors(request.Error);
 			}
 		}
 
@@ -736,7 +738,7 @@ namespace IXBERO.Cloud
 		private JSONValue jsonDeviceInfo()
 		{
 			return new JSONValue(new JSONObject() {
-				{ "devicePlatform", new JSONValue(SystemInfo.deviceModel) },
+				{ "devicePlatform", new JSONValue(Application.platform.ToString()) },
 				{ "deviceHardware", new JSONValue(SystemInfo.deviceModel) },
 				{ "deviceOs", new JSONValue(SystemInfo.operatingSystem) },
 				{ "deviceType", new JSONValue(SystemInfo.deviceType.ToString()) }

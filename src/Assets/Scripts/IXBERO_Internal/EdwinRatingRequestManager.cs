@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Storage = IXBERO.Storage;
 using Core = IXBERO.Core;
@@ -53,13 +54,13 @@ namespace LanvoRix
                 Dictionary<string, object> root = Storage.Storage.Get(Storage.StorageLifecycle.Player).Root;
                 if (root.ContainsKey(LastShownKey)) {
                     var lastShown = (string)root[LastShownKey];
-                    return DateTime.Parse(lastShown);
+                    return DateTime.Parse(lastShown, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
                 }
                 return new DateTime();
             }
             set 
             {
-                Storage.Storage.Get(Storage.StorageLifecycle.Player).Root[LastShownKey] = value.ToString();
+                Storage.Storage.Get(Storage.StorageLifecycle.Player).Root[LastShownKey] = value.ToString("o", CultureInfo.InvariantCulture);
             }
         }
 

@@ -87,11 +87,12 @@ namespace IXBERO.Cloud {
 		}
 
 		/// <summary>
-		/// Return the rank of the specified entry
+		/// Return the rank of the specified entry, or -1 when it is not on the board
 		/// </summary>
 		/// <param name="entry">Entry.</param>
 		public int GetRank(LeaderboardEntry entry) {
-			return _records.FindIndex(u=>u.Sagid.Equals(entry.Sagid)) + FirstRank;
+			int index = _records.FindIndex(u=>u.Sagid.Equals(entry.Sagid));
+			return index < 0 ? -1 : index + FirstRank;
 		}
 
 		/// <summary>

@@ -57,13 +57,16 @@ public class GenericPopupView : PopupBaseView
 			{
 				Debug.LogError("Sprite " + nguiIcon + " is not added to the atlas");
 			}
-			UISpriteData atlasSprite = nguiSprite.GetAtlasSprite();
-			int width = atlasSprite.width + atlasSprite.paddingLeft + atlasSprite.paddingRight;
-			int height = atlasSprite.height + atlasSprite.paddingTop + atlasSprite.paddingBottom;
-			
-			Rect scaledSize = CIGUtilities.KeepRectInsideBoundsWhileKeepingAspectRatio(maxSize,new Rect(0,0,width,height));
-			nguiSprite.width = (int)scaledSize.width;
-			nguiSprite.height = (int)scaledSize.height;
+			else
+			{
+				UISpriteData atlasSprite = nguiSprite.GetAtlasSprite();
+				int width = atlasSprite.width + atlasSprite.paddingLeft + atlasSprite.paddingRight;
+				int height = atlasSprite.height + atlasSprite.paddingTop + atlasSprite.paddingBottom;
+				
+				Rect scaledSize = CIGUtilities.KeepRectInsideBoundsWhileKeepingAspectRatio(maxSize,new Rect(0,0,width,height));
+				nguiSprite.width = (int)scaledSize.width;
+				nguiSprite.height = (int)scaledSize.height;
+			}
 		}
 		nguiSprite.cachedGameObject.SetActive(!string.IsNullOrEmpty(nguiIcon));
 

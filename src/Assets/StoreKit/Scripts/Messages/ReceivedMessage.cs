@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace IXBERO.Cloud
 {
@@ -66,6 +67,7 @@ namespace IXBERO.Cloud
                     message.FromAccountUuid = (string)dictJson["fromAccountUuid"];
                     message.FromInstallUuid = (string)dictJson["fromInstallUuid"];
                     message.Version = Convert.ToInt32((double)dictJson["version"]);
+                    message.CreatedAt = DateTime.Parse((string)dictJson["createdAt"], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 
                     return message;
                 }

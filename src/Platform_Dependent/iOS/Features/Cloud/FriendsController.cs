@@ -407,7 +407,7 @@ namespace IXBERO.Cloud
                 yield return FriendError(request.Error);
             }
 
-            invited.Clear();
+            invites.Clear();
         }
 
 		private IEnumerator CoUpdateInfo(IDictionary<string, object> json)
@@ -703,22 +703,18 @@ namespace IXBERO.Cloud
 		private List<IFriend> FindNew(List<Friend> oldFriends, List<Friend> friends)
 		{
 			List<IFriend> newFriends = new List<IFriend>();
+			List<string> accIds = new List<string>();
 
-			if (friends.Count > oldFriends.Count)
+			foreach (Friend f in oldFriends)
 			{
-				List<string> accIds = new List<string>();
+				accIds.Add(f.AccountUuid);
+			}
 
-				foreach (Friend f in oldFriends)
+			foreach (Friend f in friends)
+			{
+				if (!accIds.Contains(f.AccountUuid))
 				{
-					accIds.Add(f.AccountUuid);
-				}
-
-				foreach (Friend f in friends)
-				{
-					if (!accIds.Contains(f.AccountUuid))
-					{
-						newFriends.Add(f);
-					}
+					newFriends.Add(f);
 				}
 			}
 

@@ -276,7 +276,7 @@ public class CIGVehicleManager : VehicleManager {
 				_santaCraft.Spawn(IsometricIsland.Current(this));
 			} else if (_santaCraft != null) {
 				_santaCraft.gameObject.SetActive(false);
-				GameObject.Destroy(_santaCraft);
+				GameObject.Destroy(_santaCraft.gameObject);
 				_santaCraft = null;
 			}
 		}

@@ -265,7 +265,7 @@ namespace IXBERO.Cloud
 
 		public Leaderboard GetCountryLocal()
 		{
-			if(HasAccessToken && !InCountryTop)
+			if(_playernames.IsPlayerLoggedIn && !InCountryTop)
 				return CollectAndCreateBoard(60, CountryBoardsCache, CountyLocalPages());
 			return new Leaderboard();
 		}

@@ -22,6 +22,7 @@ namespace IXBERO.Storage {
         private static Saver saver;
 
         private readonly StorageLifecycle lifecycle;
+        private long saves, written;
 
         /// <summary>
         /// Raised before the data is saved, so that its owners can copy their fields in.
@@ -51,6 +52,7 @@ namespace IXBERO.Storage {
         public static Storage Get(StorageLifecycle lifecycle) {
             if (saver == null) {
                 saver = new GameObject("Storage").AddComponent<Saver>();
+                GameObject.DontDestroyOnLoad(saver.gameObject);
             }
             Storage storage;
             if (!instances.TryGetValue(lifecycle, out storage)) {
@@ -83,8 +85,13 @@ namespace IXBERO.Storage {
             }
             string json = Encoding.UTF8.GetString(Write(Root));
             string path = FilePath;
+            long version = ++saves;
             Action write = () => {
                 lock (fileLock) {
+                    if (version < written) {
+                        return;
+                    }
+                    written = version;
                     File.WriteAllText(path + ".tmp", json);
                     File.Move(path + ".tmp", path, true);
                 }
