@@ -34,38 +34,38 @@ namespace LanvoRix.QuanoTro
 			   {
 				   if (response.Trim().StartsWith("{") || response.Trim().StartsWith("["))
 				   {
-					   JSONValue obj;
+					   JSONValue value;
 
 					   if (response.Trim().StartsWith("{"))
 					   {
-						   JSONObject obj2 = JSONObject.Parse(response);
-						   if (obj2 == null)
+						   JSONObject parsed = JSONObject.Parse(response);
+						   if (parsed == null)
 						   {
 							   errorHandler(0, "Unable to parse server json.");
 							   return;
 						   }
 
-						   obj = new JSONValue(obj2);
+						   value = new JSONValue(parsed);
 					   }
 					   else
 					   {
-						   JSONObject obj2 = JSONObject.Parse("{\"data\":" + response + "}");
-						   if (obj2 == null)
+						   JSONObject parsed = JSONObject.Parse("{\"data\":" + response + "}");
+						   if (parsed == null)
 						   {
 							   errorHandler(0, "Unable to parse server json.");
 							   return;
 						   }
 
-						   obj = obj2.GetValue("data");
+						   value = parsed.GetValue("data");
 					   }
 
-					   if (obj.Type == JSONValueType.Object && obj.Obj.ContainsKey("code") && obj.Obj.ContainsKey("message"))
+					   if (value.Type == JSONValueType.Object && value.Obj.ContainsKey("code") && value.Obj.ContainsKey("message"))
 					   {
-						   errorHandler((int)obj.Obj.GetNumber("code"), obj.Obj.GetString("message"));
+						   errorHandler((int)value.Obj.GetNumber("code"), value.Obj.GetString("message"));
 
 					   }
 					   else
-						   responseHandler(obj);
+						   responseHandler(value);
 
 
 				   }
@@ -88,37 +88,37 @@ namespace LanvoRix.QuanoTro
 
 				   if (response.Trim().StartsWith("{") || response.Trim().StartsWith("["))
 				   {
-					   JSONValue obj;
+					   JSONValue value;
 
 					   if (response.Trim().StartsWith("{"))
 					   {
-						   JSONObject obj2 = JSONObject.Parse(response);
-						   if (obj2 == null)
+						   JSONObject parsed = JSONObject.Parse(response);
+						   if (parsed == null)
 						   {
 							   errorHandler(0, "Unable to parse server json.");
 							   return;
 						   }
 
-						   obj = new JSONValue(obj2);
+						   value = new JSONValue(parsed);
 					   }
 					   else
 					   {
-						   JSONObject obj2 = JSONObject.Parse("{\"data\":" + response + "}");
-						   if (obj2 == null)
+						   JSONObject parsed = JSONObject.Parse("{\"data\":" + response + "}");
+						   if (parsed == null)
 						   {
 							   errorHandler(0, "Unable to parse server json.");
 							   return;
 						   }
 
-						   obj = obj2.GetValue("data");
+						   value = parsed.GetValue("data");
 					   }
 
-					   if (obj.Type == JSONValueType.Object && obj.Obj.ContainsKey("code") && obj.Obj.ContainsKey("message"))
+					   if (value.Type == JSONValueType.Object && value.Obj.ContainsKey("code") && value.Obj.ContainsKey("message"))
 					   {
-						   errorHandler((int)obj.Obj.GetNumber("code"), obj.Obj.GetString("message"));
+						   errorHandler((int)value.Obj.GetNumber("code"), value.Obj.GetString("message"));
 					   }
 					   else
-						   responseHandler(obj);
+						   responseHandler(value);
 				   }
 				   else
 				   {
