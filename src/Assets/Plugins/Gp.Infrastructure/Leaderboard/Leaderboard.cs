@@ -106,17 +106,17 @@ namespace IXBERO.Cloud {
 		/// <param name="quaternaryScore">Quaternary score.</param>
 		/// <param name="sort">The new comparison delegate.</param>
 		public void UpdateRecord (string sagid, string username, int primaryScore, int secondaryScore, int tertiaryScore, int quaternaryScore, Comparison<LeaderboardEntry> sort) {
-			LeaderboardEntry LeaderboardEntry;
+			LeaderboardEntry entry;
 			if (_records.Exists(u=>u.Sagid.Equals(sagid))) {
-				LeaderboardEntry = _records.Find(u=>u.Sagid.Equals(sagid));
-				LeaderboardEntry.Username = username;
-				LeaderboardEntry.PrimaryScore = primaryScore;
-				LeaderboardEntry.SecondaryScore = secondaryScore;
-				LeaderboardEntry.TertiaryScore = tertiaryScore;
-				LeaderboardEntry.QuaternaryScore = quaternaryScore;
+				entry = _records.Find(u=>u.Sagid.Equals(sagid));
+				entry.Username = username;
+				entry.PrimaryScore = primaryScore;
+				entry.SecondaryScore = secondaryScore;
+				entry.TertiaryScore = tertiaryScore;
+				entry.QuaternaryScore = quaternaryScore;
 			} else {
-				LeaderboardEntry = new LeaderboardEntry (sagid, username, primaryScore, secondaryScore, tertiaryScore, quaternaryScore, 0, false);
-				_records.Add(LeaderboardEntry);
+				entry = new LeaderboardEntry (sagid, username, primaryScore, secondaryScore, tertiaryScore, quaternaryScore, 0, false);
+				_records.Add(entry);
 			}
 			
 			sortLeaderboard(sort);
@@ -156,8 +156,8 @@ namespace IXBERO.Cloud {
 			}
 
 			int startNumber = _firstRank;
-			foreach (var LeaderboardEntry in _records) {
-				LeaderboardEntry.SetRank(startNumber++);
+			foreach (var entry in _records) {
+				entry.SetRank(startNumber++);
 			}
 		}
 
