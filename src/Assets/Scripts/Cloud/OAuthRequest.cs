@@ -175,7 +175,7 @@ namespace IXBERO.Cloud
 						string accessToken = GetJsonString(json, "access_token", String.Empty);
 						string refreshToken = GetJsonString(json, "refresh_token", String.Empty);
 						string scope = GetJsonString(json, "scope", String.Empty);
-						DateTime expiresOn = DateTime.UtcNow.AddSeconds((double)GetJsonInt(json, "expires_in", 0));
+						DateTime expiresOn = DateTime.UtcNow.AddSeconds(GetJsonInt(json, "expires_in", 0));
 
 						_result = new OAuthResponse()
 						{
