@@ -32,17 +32,17 @@ namespace Game.Tests.Framework
             GameScene.Start();
             log.Clear();
             Scheduler scheduler = ServiceLocator.Find<Scheduler>();
-            bool flag = false;
+            bool released = false;
             IEnumerator stopped = Logged("stopped", Wait.Seconds(1));
             scheduler.StartRoutine(Logged("seconds", Wait.Seconds(2)));
             scheduler.StartRoutine(Logged("frames", Wait.Frames(3)));
-            scheduler.StartRoutine(Until(() => flag));
+            scheduler.StartRoutine(Until(() => released));
             scheduler.StartRoutine(stopped);
             scheduler.StopRoutine(stopped);
 
             GameScene.Frames(3);
             Assert.Equal(new[] { "frames" }, log);
-            flag = true;
+            released = true;
             GameScene.Frames(1);
             Assert.Equal(new[] { "frames", "until" }, log);
             GameScene.Frames(60);
