@@ -522,12 +522,11 @@ namespace LanvoRix {
 							GameObject gameObject = GetClosestGameObjectAt(cam.ScreenToWorldPoint(fingers[i].startPosition));
 							if (gameObject != null) {
 								GridTile tile = gameObject.GetComponent<GridTile>();
-								GridTile currentTile = tile;
-								if (tile != null && currentTile == island.builder.currentTile) {
+								if (tile != null && tile == island.builder.currentTile) {
 									state = State.BuildingPanning;
 									buildingPanningOffset = (Vector2)cam.ScreenToWorldPoint(fingers[i].startPosition) -
-										((Vector2)currentTile.grid.transform.position +
-											currentTile.element.Origin + new Vector2(0f, island.grid.elementSize.y * 0.5f));
+										((Vector2)tile.grid.transform.position +
+											tile.element.Origin + new Vector2(0f, island.grid.elementSize.y * 0.5f));
 								}
 							}
 						}
@@ -550,16 +549,15 @@ namespace LanvoRix {
 							if (fingers[i].velocityCount > 0) {
 								Vector2 velocity = Vector2.zero;
 
-								int k = 0;
-								int j = fingers[i].velocityCount;
-								for (int n = k; n < j; n++) {
+								int count = fingers[i].velocityCount;
+								for (int n = 0; n < count; n++) {
 									int bufferIndex = fingers[i].velocityIndex - n;
 									if (bufferIndex < 0) {
 										bufferIndex += VelocityBufferSize;
 									}
 									velocity += fingers[i].velocities[bufferIndex];
 								}
-								velocity /= j - k;
+								velocity /= count;
 								if (velocity.magnitude / island.dpi > 0.2f) {
 									cameraAnimation = CameraAnimation.Deceleration;
 									cameraAnimationStart = Time.realtimeSinceStartup;
