@@ -62,8 +62,7 @@ public class AchievementPopupState : PopupBaseState {
 
 	private byte[] LoadIconFile() {
 		TextAsset asset = Resources.Load("share_image_png") as TextAsset;
-		byte[] data = asset.bytes;
-		return data;
+		return asset.bytes;
 	}
 
 }
