@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using FormatterIXBERO = LanvoRix.Formatter;
+using LanvoRix;
 
 public class LeaderboardItem : MonoBehaviour
 {
@@ -31,7 +31,7 @@ public class LeaderboardItem : MonoBehaviour
 		this.nameLabel.text = record.Username.ToString();
 		this.levelLabel.text = record.PrimaryScore.ToString();
 		this.citizensLabel.text = record.SecondaryScore.ToString();
-		this.levelProgressLabel.text = FormatterIXBERO.Instance.Percentage(record.TertiaryScore / 100f);
+		this.levelProgressLabel.text = Formatter.Instance.Percentage(record.TertiaryScore / 100f);
 		this.levelProgress.value = record.TertiaryScore / 100f;
 		this.rankLabel.text = board.GetRank(record) + ".";
 		
@@ -53,7 +53,7 @@ public class LeaderboardItem : MonoBehaviour
 		this.nameLabel.text = name;
 		this.levelLabel.text = gameState.Level.ToString();
 		this.citizensLabel.text = gameState.Population.ToString();
-		this.levelProgressLabel.text = FormatterIXBERO.Instance.Percentage(gameState.LevelProgress);
+		this.levelProgressLabel.text = Formatter.Instance.Percentage(gameState.LevelProgress);
 		this.levelProgress.value = gameState.LevelProgress;
 		this.rankLabel.text = "?";
 		
