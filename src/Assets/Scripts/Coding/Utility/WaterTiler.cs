@@ -29,7 +29,7 @@ namespace LanvoRix
 			var gameObject = this.gameObject;
 
 			var originalName = gameObject.name;
-			var transformIndex = Array.IndexOf(GetComponents(typeof(Component)), this);
+			var scriptIndex = Array.IndexOf(GetComponents(typeof(Component)), this);
 			var allClones = new ArrayList();
 			var position = gameObject.transform.position;
 
@@ -57,7 +57,7 @@ namespace LanvoRix
 					else
 					{
 						var componentsWithScripts = clone.GetComponents(typeof(Component));
-						Destroy(componentsWithScripts[transformIndex]);
+						Destroy(componentsWithScripts[scriptIndex]);
 					}
 					clone.name = string.Format("{0} ({1}, {2})", originalName, x, y);
 					allClones.Add(clone);
