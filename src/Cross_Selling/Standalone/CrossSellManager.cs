@@ -47,7 +47,7 @@ namespace CrossSelling
         public int DaysBetweenListPopup { get; set; }
 
         // Number of days since 0001-01-01, in UTC.
-        private int Today { get { return Mathf.FloorToInt((float)(System.DateTime.UtcNow.Ticks * 1e-7 / (double)0x15180)); } }
+        private int Today { get { return Mathf.FloorToInt((float)(System.DateTime.UtcNow.Ticks * 1e-7 / 86400.0)); } }
 
         private int NewGameDay
         {
