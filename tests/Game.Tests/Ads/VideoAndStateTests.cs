@@ -70,7 +70,7 @@ namespace Game.Tests.Ads
         public void The_device_bindings_open_store_pages_and_know_no_installed_apps()
         {
             AdScene.Start();
-            INativeBindings bindings = ServiceLocator().GetNativeBindings();
+            INativeBindings bindings = GameInterface().GetNativeBindings();
             bindings.RateThisApp("com.example.isocity", string.Empty, string.Empty);
             bindings.OpenAppInStore("com.example.farm", null, "&referrer=isocity");
             bool? prompted = null;
@@ -81,7 +81,7 @@ namespace Game.Tests.Ads
             Assert.False(prompted);
         }
 
-        static IGameInterface ServiceLocator()
+        static IGameInterface GameInterface()
         {
             return IXBERO.Core.ServiceLocator.Find<IGameInterface>();
         }
