@@ -9,33 +9,33 @@ public sealed class CIGVariables : SingletonMonobehaviour<CIGVariables>
 	 */
 	
 	//Factor for expansion costs in cash
-	public decimal FactorForExpansionCostsCash {get {return new decimal(1.25);}}
+	public decimal FactorForExpansionCostsCash {get {return 1.25m;}}
 
 	//Whether or not different timewarp settings are allowed
 	public bool AllowDifferentTimewarpSettings {get {return true;}}
 	
 	//Gold penalty
-	public decimal ConstructionCostGoldPenalty {get {return new decimal(2);}}
+	public decimal ConstructionCostGoldPenalty {get {return 2m;}}
 	
 	//Ratio between gold and cash
-	public decimal GoldToCashRatio {get {return new decimal(20000);}}
+	public decimal GoldToCashRatio {get {return 20000m;}}
 
 	//Turns a value of "cash" into a gold currency
 	public decimal TranslateCashToGold(decimal cash)
 	{
-		if(cash == new decimal(0))
+		if(cash == 0m)
 		{
-			return new decimal(0);
+			return 0m;
 		}
 
-		return Math.Max(new decimal(1), Math.Floor(cash / GoldToCashRatio));
+		return Math.Max(1m, Math.Floor(cash / GoldToCashRatio));
 	}
 	
 	//Citizen costs in cash
-	public decimal CitizenCostCash {get {return new decimal(1000);}}
+	public decimal CitizenCostCash {get {return 1000m;}}
 
 	//Happiness costs in cash
-	public decimal HappinessCostCash {get {return new decimal(750);}}
+	public decimal HappinessCostCash {get {return 750m;}}
 	
 	//Determines the speed for leveling up
 	public double FactorForUpLevellingSpeed {get {return 1;}}
